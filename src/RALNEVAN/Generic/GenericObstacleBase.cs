@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace RALNEVAN.Generic
+{
+    public class GenericObstacleBase : MonoBehaviour
+    {
+        public GenericObstacleBase()
+        {
+        }
+    }
+}

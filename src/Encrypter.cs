@@ -3,6 +3,8 @@ using System;
 using System.Security.Cryptography;
 using System.IO;
 
+namespace GaldeDor {
+
 // Util class for encrypting and decrypting using an AES algorithm
 public static class Encrypter {
 
@@ -88,4 +90,5 @@ public static class Encrypter {
         }
         return cipherText;
     }
-} 
+}
+}

@@ -187,7 +187,7 @@ public class InLevelManager : MonoBehaviour {
 							Data.CoinsRewardToShow = LevelInfo.ActiveLevelMoneyGained + coinsThanksToHeadshot;
 							Data.ExpRewardToShow = LevelInfo.ActiveLevelExpGained;
 
-							if (WorldsManager.selectedMissionType == WorldsManager.MissionType.Main) {
+							if (WorldsManager.selectedMissionType == WorldsManager.MissionType.Normal) {
 								bool showPopUpAdd = Data.CheckUnlockNewLevel(); 
 							}
 							if (WorldsManager.selectedMissionType == WorldsManager.MissionType.TopSecret) {

@@ -124,7 +124,7 @@ public class MultiplayerInterface : Photon.MonoBehaviour
     {
         // The panel is shown only once. In FirstGame the disconnect came from the exit button, so
         // it is not an error.
-        if (ConectionErrorPanel.GetActive()) return;
+        if (ConectionErrorPanel.activeSelf) return;
 
         if (multiplayerState == MultiplayerState.FirstGame) return;
 

@@ -379,7 +379,7 @@ public class myFPSInputController : MonoBehaviour {
 			if(firstShot) bulletsInfoFiller.fillAmount = 1;
 			if(weaponType == WeaponsDatabase.WeaponType.MachineGun || weaponType == WeaponsDatabase.WeaponType.Semi)
 				bulletsInfoFiller.fillAmount = (float)numBullets / (float)inLevelManager.GetInitialRealMaxBullets();
-			else if(weaponType == WeaponsDatabase.WeaponType.ManuallyAdded){
+			else if(weaponType == WeaponsDatabase.WeaponType.Sniper){
 				if(!firstShot) bulletsInfoFiller.fillAmount = 0;
 			}else if(weaponType == WeaponsDatabase.WeaponType.ShotGun){
 				// Shotgun shots alternate the filler between half and empty.

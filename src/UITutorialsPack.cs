@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// The menu's tutorial hints. Armory is the armory panel; WorldsManager reads its anchored x to
+/// tell whether it is on screen (below 100) or slid away. Starting a mission hides the hint that
+/// points at the button that starts it.
+/// </summary>
+public class UITutorialsPack : MonoBehaviour
+{
+	public RectTransform Armory;
+	public GameObject StartMissionHint;
+	public GameObject StartTopSecretMissionHint;
+
+	public void StartMission()
+	{
+		if (StartMissionHint)
+		{
+			StartMissionHint.SetActive(false);
+		}
+	}
+
+	public void StartTopSecretMission()
+	{
+		if (StartTopSecretMissionHint)
+		{
+			StartTopSecretMissionHint.SetActive(false);
+		}
+	}
+}

@@ -1,0 +1,81 @@
+// Stand-in for Unity's AsyncOperation (a scene loading in the background) and the legacy WWW download,
+// which makes a real HTTP request (the usual proxy settings apply).
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class AsyncOperation : YieldInstruction
+	{
+		public float progress { get; internal set; }
+		public bool isDone { get; internal set; }
+		public bool allowSceneActivation { get; set; } = true;
+		public int priority { get; set; }
+		public event Action<AsyncOperation> completed;
+
+		internal void Complete()
+		{
+			progress = 1f;
+			isDone = true;
+			completed?.Invoke(this);
+		}
+	}
+
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		readonly Task<byte[]> request;
+		string failure;
+
+		public WWW(string url)
+		{
+			this.url = url;
+			request = Fetch(url);
+		}
+
+		async Task<byte[]> Fetch(string address)
+		{
+			try
+			{
+				return await client.GetByteArrayAsync(address).ConfigureAwait(false);
+			}
+			catch (Exception e)
+			{
+				failure = e.Message;
+				return new byte[0];
+			}
+		}
+
+		public string url { get; private set; }
+
+		public bool isDone
+		{
+			get { return request.IsCompleted; }
+		}
+
+		public override bool keepWaiting
+		{
+			get { return !isDone; }
+		}
+
+		public byte[] bytes
+		{
+			get { return request.Result; }
+		}
+
+		public string text
+		{
+			get { return System.Text.Encoding.UTF8.GetString(bytes); }
+		}
+
+		public string error
+		{
+			get { return isDone ? failure : null; }
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+}

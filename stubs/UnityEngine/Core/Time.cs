@@ -1,0 +1,36 @@
+// Stand-in for Unity's Time: the clocks that EngineHost advances frame by frame.
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float time { get; internal set; }
+		public static float deltaTime { get; internal set; }
+		public static float unscaledTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float fixedTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
+		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
+		public static int frameCount { get; internal set; }
+		public static float timeScale { get; set; } = 1f;
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		internal static float levelLoadTime;
+
+		internal static void Advance(float dt)
+		{
+			frameCount++;
+			unscaledDeltaTime = dt;
+			unscaledTime += dt;
+			realtimeSinceStartup += dt;
+			deltaTime = dt * timeScale;
+			time += deltaTime;
+		}
+
+		internal static void Reset()
+		{
+			time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = realtimeSinceStartup = levelLoadTime = 0f;
+			frameCount = 0;
+			timeScale = 1f;
+			fixedDeltaTime = 0.02f;
+		}
+	}
+}

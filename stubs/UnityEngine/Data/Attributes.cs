@@ -1,0 +1,50 @@
+// Stand-in for Unity's inspector and component attributes. They carry no behaviour here except
+// SerializeField (read by JsonUtility) and RequireComponent (its type is kept for whoever reads it).
+// No limits on where they go (src places some on methods); RequireComponent may repeat.
+using System;
+
+namespace UnityEngine
+{
+	public sealed class SerializeField : Attribute
+	{
+	}
+
+	public class HideInInspector : Attribute
+	{
+	}
+
+	public class HeaderAttribute : Attribute
+	{
+		public readonly string header;
+
+		public HeaderAttribute(string header)
+		{
+			this.header = header;
+		}
+	}
+
+	public class TooltipAttribute : Attribute
+	{
+		public readonly string tooltip;
+
+		public TooltipAttribute(string tooltip)
+		{
+			this.tooltip = tooltip;
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0;
+
+		public RequireComponent(Type requiredComponent)
+		{
+			m_Type0 = requiredComponent;
+		}
+	}
+
+	public sealed class ExecuteInEditMode : Attribute
+	{
+	}
+}

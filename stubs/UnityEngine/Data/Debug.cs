@@ -1,0 +1,28 @@
+// Stand-in for Unity's Debug: messages go to the console (errors to standard error).
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object message)
+		{
+			Console.WriteLine(message);
+		}
+
+		public static void LogError(object message)
+		{
+			Console.Error.WriteLine(message);
+		}
+
+		public static void LogError(object message, Object context)
+		{
+			LogError(message);
+		}
+
+		public static void LogException(Exception exception)
+		{
+			Console.Error.WriteLine(exception);
+		}
+	}
+}

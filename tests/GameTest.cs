@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts like a fresh install: an empty save folder, a reset engine and no data loaded yet.
+public abstract class GameTest : IDisposable
+{
+	protected readonly string saveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest()
+	{
+		Directory.CreateDirectory(saveDir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
+		EngineHost.Reset();
+		Restart();
+	}
+
+	// What a new start of the app sees: only what PlayerPrefs kept on disk.
+	protected static void Restart()
+	{
+		PlayerPrefs.ResetForHost();
+		typeof(Data).GetField("_myData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		Directory.Delete(saveDir, true);
+	}
+}

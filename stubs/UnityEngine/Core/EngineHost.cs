@@ -136,6 +136,7 @@ namespace UnityEngine
 			Purchasing.StandInStore.ResetForHost();
 			SavedGames.CloudSavedGames.ResetForHost();
 			RenderSettings.ResetForHost();
+			PhotonNetwork.ResetForHost();
 		}
 	}
 }

@@ -182,6 +182,12 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 
+		// The old two-argument form: about a world axis through the object itself, the angle in radians.
+		public void RotateAround(Vector3 axis, float angle)
+		{
+			rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation;
+		}
+
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position, Vector3.up);

@@ -32,19 +32,10 @@ namespace UnityEngine
 			set { m_Extents = value; }
 		}
 
-		public Vector3 min
-		{
-			get { return m_Center - m_Extents; }
-			set { SetMinMax(value, max); }
-		}
+		public Vector3 min => m_Center - m_Extents;
+		public Vector3 max => m_Center + m_Extents;
 
-		public Vector3 max
-		{
-			get { return m_Center + m_Extents; }
-			set { SetMinMax(min, value); }
-		}
-
-		public void SetMinMax(Vector3 min, Vector3 max)
+		void SetMinMax(Vector3 min, Vector3 max)
 		{
 			m_Extents = (max - min) * 0.5f;
 			m_Center = min + m_Extents;
@@ -56,15 +47,6 @@ namespace UnityEngine
 			Vector3 lo = min;
 			Vector3 hi = max;
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 lo = min;
-			Vector3 hi = max;
-			Vector3 otherLo = bounds.min;
-			Vector3 otherHi = bounds.max;
-			return lo.x <= otherHi.x && hi.x >= otherLo.x && lo.y <= otherHi.y && hi.y >= otherLo.y && lo.z <= otherHi.z && hi.z >= otherLo.z;
 		}
 
 		public void Encapsulate(Vector3 point)

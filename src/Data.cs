@@ -776,10 +776,10 @@ public static class Data
     private static bool UnlockNewLevel()
 	{
 		int actualWorld = LevelInfo.ActiveWorldNum;
-		// The level count is not saved in this branch; the marker is written by the next SaveData.
 		if(myData.unlokedLevelsInWorlds[actualWorld-1] >= Data.totalLevelsInWorld[actualWorld-1])//si desbloqueo mas niveles de los que hay, le agrego uno más para que quede ^^^ y no alcance. No se puede pasar.
 		{
 			myData.unlokedLevelsInWorlds[actualWorld-1] = Data.totalLevelsInWorld[actualWorld-1]+1;//pongo uno mas no mas :) (es como poner el maximo)
+			SaveData();
 			return false;
 		}
 		else

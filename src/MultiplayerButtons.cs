@@ -35,7 +35,7 @@ public class MultiplayerButtons : Photon.PunBehaviour
         playerObserved.AskForRematchRequest();
 
         playerWantsRematch = true;
-        ProcessingScreen.GetComponentInChildren<UnityEngine.UI.Text>().text = "Esperando contrincante...";
+        ProcessingScreen.GetComponentInChildren<UnityEngine.UI.Text>(true).text = "Esperando contrincante...";
         ProcessingScreen.SetActive(true);
 
         if (opponentWantsRematch)
@@ -47,7 +47,7 @@ public class MultiplayerButtons : Photon.PunBehaviour
         // OnLeftRoom restarts the level only while the state is AlreadyConnected.
         MultiplayerInterface.multiplayerState = MultiplayerInterface.MultiplayerState.AlreadyConnected;
         PhotonNetwork.LeaveRoom();
-        ProcessingScreen.GetComponentInChildren<UnityEngine.UI.Text>().text = "Procesando...";
+        ProcessingScreen.GetComponentInChildren<UnityEngine.UI.Text>(true).text = "Procesando...";
         ProcessingScreen.SetActive(true);
     }
 
@@ -59,7 +59,7 @@ public class MultiplayerButtons : Photon.PunBehaviour
         if (PhotonNetwork.connected)
         {
             PhotonNetwork.Disconnect();
-            ProcessingScreen.GetComponentInChildren<UnityEngine.UI.Text>().text = "Desconectando...";
+            ProcessingScreen.GetComponentInChildren<UnityEngine.UI.Text>(true).text = "Desconectando...";
             ProcessingScreen.SetActive(true);
         }
         else

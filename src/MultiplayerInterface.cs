@@ -29,7 +29,7 @@ public class MultiplayerInterface : Photon.MonoBehaviour
         InitialInterface = StateInfo.transform.parent.gameObject;
         InitialInterface.SetActive(true);
 
-        ConectionErrorText = ConectionErrorPanel.GetComponentInChildren<UnityEngine.UI.Text>();
+        ConectionErrorText = ConectionErrorPanel.GetComponentInChildren<UnityEngine.UI.Text>(true);
 
         PlayerReady.gameObject.SetActive(false);
         EnemyReady.gameObject.SetActive(false);
@@ -67,7 +67,7 @@ public class MultiplayerInterface : Photon.MonoBehaviour
         if (!connected && PhotonNetwork.inRoom)
             OnJoinedRoom();
 
-        if (connected && !opponentJoined && PhotonNetwork.room.PlayerCount == PhotonNetwork.room.MaxPlayers)
+        if (connected && !opponentJoined && PhotonNetwork.inRoom && PhotonNetwork.room.PlayerCount == PhotonNetwork.room.MaxPlayers)
             OnPhotonPlayerConnected(PhotonNetwork.masterClient);
     }
 

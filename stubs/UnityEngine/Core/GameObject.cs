@@ -184,15 +184,15 @@ namespace UnityEngine
 			return InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
 		}
 
+		// The object asked is always searched, as Unity documents; its children only while active, unless includeInactive.
 		IEnumerable<object> InChildren(Type type, bool includeInactive)
 		{
-			if (!includeInactive && !activeInHierarchy)
-				yield break;
 			foreach (Component c in GetComponents(type))
 				yield return c;
 			foreach (Transform child in _transform.children.ToList())
-				foreach (object c in child.gameObject.InChildren(type, includeInactive))
-					yield return c;
+				if (includeInactive || child.gameObject.activeInHierarchy)
+					foreach (object c in child.gameObject.InChildren(type, includeInactive))
+						yield return c;
 		}
 
 		public T GetComponentInParent<T>()

@@ -39,7 +39,7 @@ public static class SceneWiring
 			return Activator.CreateInstance(type);
 		if (type == typeof(GameObject))
 			return Child(name, parent);
-		if (typeof(Transform).IsAssignableFrom(type))
+		if (type == typeof(Transform))
 			return Child(name, parent).transform;
 		if (typeof(Component).IsAssignableFrom(type))
 		{
@@ -51,7 +51,8 @@ public static class SceneWiring
 		}
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !type.IsAbstract)
 		{
-			var asset = (UnityEngine.Object)Activator.CreateInstance(type, true);
+			ConstructorInfo ctor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(c => c.GetParameters().Length).First();
+			var asset = (UnityEngine.Object)ctor.Invoke(new object[ctor.GetParameters().Length]);
 			asset.name = name;
 			return asset;
 		}

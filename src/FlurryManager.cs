@@ -45,14 +45,15 @@ public class FlurryManager : MonoBehaviour
 
 	#region Flurry Implementation
 	/// <summary>
-	/// The first instance becomes the singleton and starts the session; any later copy destroys its
-	/// own GameObject, so only one session is started.
+	/// The first instance becomes the singleton, survives scene loads and starts the session; any
+	/// later copy destroys its own GameObject, so only one session is started.
 	/// </summary>
 	void Awake() //Se ejecuta al empezar todo. Antes del Start();
 	{
 		// doicn't let to have duplicate instances
 		if (_instance == null) {
 			_instance = this; //Asigna el Singleton.
+			DontDestroyOnLoad(gameObject);
 			Initialize ();
 		} else {
 			Destroy (this.gameObject);

@@ -451,19 +451,19 @@ public class InLevelManager : MonoBehaviour {
 		if (!CheckEnd()) {
 			if (Time.time - startCountingTime >= timeLimitInSeconds) {
 				if (afterTimeLimit == AfterTimeLimit.TargetEscapes) {
-					failPanel.GetComponentInChildren<Text>().text = AutoLocalizingText.GetText(CsvEscaped);
+					failPanel.GetComponentInChildren<Text>(true).text = AutoLocalizingText.GetText(CsvEscaped);
 					fail = true;
 				}
 				else if (afterTimeLimit == AfterTimeLimit.Invasion) {
-					failPanel.GetComponentInChildren<Text>().text = AutoLocalizingText.GetText(CsvInvasion);
+					failPanel.GetComponentInChildren<Text>(true).text = AutoLocalizingText.GetText(CsvInvasion);
 					fail = true;
 				}
 				else if (afterTimeLimit == AfterTimeLimit.Discovered) {
-					failPanel.GetComponentInChildren<Text>().text = AutoLocalizingText.GetText(CsvDiscovered);
+					failPanel.GetComponentInChildren<Text>(true).text = AutoLocalizingText.GetText(CsvDiscovered);
 					fail = true;
 				}
 				else if (afterTimeLimit == AfterTimeLimit.TimeOver) {
-					failPanel.GetComponentInChildren<Text>().text = AutoLocalizingText.GetText(CsvTimeOver);
+					failPanel.GetComponentInChildren<Text>(true).text = AutoLocalizingText.GetText(CsvTimeOver);
 					fail = true;
 				}
 				else {
@@ -472,7 +472,7 @@ public class InLevelManager : MonoBehaviour {
 					}
 					shootsToDie--;
 					if (shootsToDie <= 0) {
-						failPanel.GetComponentInChildren<Text>().text = AutoLocalizingText.GetText(CsvDead);
+						failPanel.GetComponentInChildren<Text>(true).text = AutoLocalizingText.GetText(CsvDead);
 						fail = true;
 					}
 				}
@@ -531,7 +531,7 @@ public class InLevelManager : MonoBehaviour {
 	}
 
 	public void CitizenKilled() {
-		failPanel.GetComponentInChildren<Text>().text = AutoLocalizingText.GetText(CsvCitizen);
+		failPanel.GetComponentInChildren<Text>(true).text = AutoLocalizingText.GetText(CsvCitizen);
 		YouLose();
 	}
 
@@ -548,7 +548,7 @@ public class InLevelManager : MonoBehaviour {
 	public void SpendBullet() {
 		realMaxBullets--;
 		if (NoBullets()) {
-			failPanel.GetComponentInChildren<Text>().text = AutoLocalizingText.GetText(CsvNoBullets);
+			failPanel.GetComponentInChildren<Text>(true).text = AutoLocalizingText.GetText(CsvNoBullets);
 			// The fail is delayed one second, so the last shot can still land.
 			Invoke ("YouLose", 1f);
 		}
@@ -592,7 +592,7 @@ public class InLevelManager : MonoBehaviour {
 		}
 		shootsToDie--;
 		if (shootsToDie <= 0) {
-			failPanel.GetComponentInChildren<Text>().text = AutoLocalizingText.GetText(CsvDead);
+			failPanel.GetComponentInChildren<Text>(true).text = AutoLocalizingText.GetText(CsvDead);
 			fail = true;
 		}
 	}

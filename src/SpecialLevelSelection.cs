@@ -193,17 +193,16 @@ public class SpecialLevelSelection : MonoBehaviour {
 		// DateTime(1,1,1) makes the elapsed time huge, so the cooldown reads as finished even
 		// after a reload.
 		Data.SetLastSpecialMissionTime(new DateTime(1, 1, 1));
-		HeyEveryoneIWatchedAnAd();
 		CancelFarmNotification();
+		HeyEveryoneIWatchedAnAd();
 	}
 
 	private void HeyEveryoneIWatchedAnAd () {
 		WorldsManager worldsManager = GameObject.FindGameObjectWithTag("Scripts").GetComponent<WorldsManager>();
 		SpecialLevelSelection[] allWorldsSLSelection = new SpecialLevelSelection[worldsManager.WorldsNewUI.Length];
 		for (int i = 0; i < allWorldsSLSelection.Length; i++) {
-			// Uses GetComponentInChildren here, while the clock start looks up child index 1; both
-			// expect the same panel layout.
-			allWorldsSLSelection[i] = worldsManager.WorldsNewUI[i].GetComponentInChildren<SpecialLevelSelection>();
+			// Child 1, as where the clock starts: the maps of the worlds not shown are inactive.
+			allWorldsSLSelection[i] = worldsManager.WorldsNewUI[i].transform.GetChild(1).GetComponent<SpecialLevelSelection>();
 		}
 
 		foreach (var world in allWorldsSLSelection) {

@@ -135,9 +135,9 @@ public class SpecialOffersManager : MonoBehaviour {
 	}
 
 	public void OpenChestConfirmed () {
-		// The result is taken as the number of chests opened before this one: the second chest
+		// Data counts this chest too, so one less is the number opened before it: the second chest
 		// always tries weapon 2 and the third weapon 1.
-		int numberOfChestOpenedToday = Data.OpenChestAndGetNumberOfOpenedChests();
+		int numberOfChestOpenedToday = Data.OpenChestAndGetNumberOfOpenedChests() - 1;
 
 		int rewardNumber;
 		if (numberOfChestOpenedToday == 1) { // second chest

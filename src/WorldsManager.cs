@@ -945,7 +945,7 @@ public class WorldsManager : MonoBehaviour {
 			// When this frame's fill fits in the current level it is added. Otherwise the
 			// remainder carries into the next level, and the requirement grows by
 			// IncrementOfNeededExp.
-			if (levelInfo.neededExpToLevelUp - levelInfo.leftoverExp > deltaFill)
+			if (levelInfo.neededExpToLevelUp - levelInfo.leftoverExp >= deltaFill)
 			{
 				levelInfo.leftoverExp += deltaFill;
 			}
@@ -961,12 +961,12 @@ public class WorldsManager : MonoBehaviour {
 		}
 
 		// Rounds the final exp up to the next multiple of ten by flooring, then stepping by one
-		// until the text ends in 0. For example, 123.4 becomes 123 and then 130. If that reaches
-		// the amount needed, the level is advanced.
+		// until the text ends in 0. For example, 123.4 becomes 123 and then 130. Only going past
+		// the amount needed advances the level, as in Data.GetPlayerLevel.
 		levelInfo.leftoverExp = Mathf.Floor(levelInfo.leftoverExp);
 		while(!levelInfo.leftoverExp.ToString().EndsWith("0"))
 			levelInfo.leftoverExp += 1;
-		if (levelInfo.leftoverExp == levelInfo.neededExpToLevelUp)
+		if (levelInfo.leftoverExp > levelInfo.neededExpToLevelUp)
 		{
 			levelInfo.neededExpToLevelUp += Data.IncrementOfNeededExp;
 			levelInfo.leftoverExp = 0;
@@ -985,7 +985,7 @@ public class WorldsManager : MonoBehaviour {
 		Data.PlayerLevelInfo levelInfo = Data.GetPlayerLevel();
 		levelInfo.leftoverExp += exp;
 		int levelsLeveledUp = 0;
-		while (levelInfo.leftoverExp >= levelInfo.neededExpToLevelUp)
+		while (levelInfo.leftoverExp > levelInfo.neededExpToLevelUp)
 		{
 			levelInfo.leftoverExp -= levelInfo.neededExpToLevelUp;
 			levelInfo.neededExpToLevelUp += Data.IncrementOfNeededExp;

@@ -83,7 +83,7 @@ public class myMeshBakerManager : MonoBehaviour
         if (add)
             CharactersBaker.AddDeleteGameObjects(new GameObject[] { human}, null, true);
         else
-            CharactersBaker.AddDeleteGameObjects(null, new GameObject[] { CharactersBaker.objsToMesh[0]},true);
+            CharactersBaker.AddDeleteGameObjects(null, new GameObject[] { human },true);
         // The combined mesh does not change until Apply runs.
         CharactersBaker.Apply();
     }

@@ -100,11 +100,11 @@ public class DataTests : GameTest
 		Data.NumSecretMissionsPassedInCurrentWorld++;
 		Assert.Equal(1, Data.GetNumUnlockedWorlds());
 		Data.NumSecretMissionsPassedInCurrentWorld++;
+		Assert.Equal((2, 1), (LevelInfo.ActiveWorldNum, LevelInfo.ActiveLevelNum));
 		Restart();
 		Assert.Equal(2, Data.GetNumUnlockedWorlds());
 		Assert.Equal(1, Data.GetNumUnlockedLevelsInWorld(2));
 		Assert.Equal(0, Data.NumSecretMissionsPassedInCurrentWorld);
-		Assert.Equal((2, 1), (LevelInfo.ActiveWorldNum, LevelInfo.ActiveLevelNum));
 	}
 
 	[Fact]

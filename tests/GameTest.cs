@@ -19,9 +19,17 @@ public abstract class GameTest : IDisposable
 		Restart();
 	}
 
-	// What a new start of the app sees: only what PlayerPrefs kept on disk.
+	// What a new start of the app sees: only what PlayerPrefs kept on disk, the scripts' statics at their start values.
 	protected static void Restart()
 	{
+		LevelInfo.ActiveWorldNum = LevelInfo.ActiveLevelNum = LevelInfo.ActiveTopSecretLevelNum = -1;
+		LevelInfo.ActiveLevelExpGained = LevelInfo.ActiveLevelMoneyGained = 0;
+		InLevelManager.WorldName = "MapWorlds";
+		WorldsManager.selectedMissionType = WorldsManager.MissionType.Normal;
+		MultiplayerInterface.multiplayerState = MultiplayerInterface.MultiplayerState.FirstGame;
+		MoneyShopManager.ICameHereFromWeaponsShop = false;
+		Purchaser.m_StoreController = null;
+		typeof(Purchaser).GetField("m_StoreExtensionProvider", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		PlayerPrefs.ResetForHost();
 		typeof(Data).GetField("_myData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}

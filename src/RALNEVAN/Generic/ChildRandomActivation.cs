@@ -17,9 +17,9 @@ namespace RALNEVAN.Generic
         {
             foreach (Transform child in ((GameObject)base.gameObject).transform)
             {
-                // Random.Range with ints returns 0..99, so a child is active when the roll is at
-                // most activationProbability. A value of 50 activates 51 rolls out of 100.
-                child.gameObject.SetActive(Random.Range(0, 100) <= this.activationProbability);
+                // Random.Range with ints returns 0..99, so a child is active when the roll is below
+                // activationProbability. A value of 50 activates 50 rolls out of 100.
+                child.gameObject.SetActive(Random.Range(0, 100) < this.activationProbability);
             }
         }
     }

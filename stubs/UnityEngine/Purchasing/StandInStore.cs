@@ -1,7 +1,7 @@
 // Stand-in for the app store behind Unity IAP (not a Unity name). It knows the products the game
-// configured but has no price list, so every localizedPriceString is empty. Payments are declined:
-// InitiatePurchase reports PaymentDeclined to the listener, unless a test sets PaymentsAccepted,
-// and then the listener's ProcessPurchase gets the product. Nothing else sets it.
+// configured, each at the price its store listing gives (Prices; a product not listed shows an empty
+// price). Payments are declined: InitiatePurchase reports PaymentDeclined to the listener, unless a
+// test sets PaymentsAccepted, and then the listener's ProcessPurchase gets the product. Nothing else sets it.
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
@@ -9,6 +9,14 @@ namespace UnityEngine.Purchasing
 	public class StandInStore : IStoreController, IExtensionProvider
 	{
 		public static bool PaymentsAccepted { get; set; }
+
+		// The prices the store lists for the game's products, as the store shows them.
+		static readonly Dictionary<string, string> Prices = new Dictionary<string, string>
+		{
+			{ "diamonds_pack_1", "$0.99" }, { "diamonds_pack_2", "$2.99" }, { "diamonds_pack_3", "$6.99" },
+			{ "diamonds_pack_4", "$49.99" }, { "weapon_pack_1", "$4.99" }, { "weapon_pack_2", "$9.99" },
+			{ "weapon_pack_3", "$19.99" }, { "chest", "$1.99" }
+		};
 
 		private readonly IStoreListener listener;
 		private readonly ProductCollection productCollection;
@@ -19,7 +27,9 @@ namespace UnityEngine.Purchasing
 			List<Product> products = new List<Product>();
 			foreach (ProductDefinition definition in definitions)
 			{
-				products.Add(new Product(definition, new ProductMetadata(string.Empty)));
+				string price;
+				Prices.TryGetValue(definition.id, out price);
+				products.Add(new Product(definition, new ProductMetadata(price ?? string.Empty)));
 			}
 			productCollection = new ProductCollection(products);
 		}

@@ -1,0 +1,271 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Playing a mission: the scene is loaded as the map leaves it, the player drags to aim, zooms, holds his breath and shoots
+// through the HUD; the game's own scripts do the rest.
+public class MissionTests : GameTest
+{
+	InLevelManager level;
+	GameObject player;
+
+	// What the map's mission button leaves for the mission (LevelInfo.SelectThisLevel), then the scene loaded and started.
+	void Play(string scene, int levelNum = 2, WorldsManager.MissionType type = WorldsManager.MissionType.Normal, int enemiesLife = 100)
+	{
+		WorldsManager.selectedMissionType = type;
+		LevelInfo.ActiveWorldNum = 1;
+		LevelInfo.ActiveLevelNum = levelNum;
+		LevelInfo.ActiveTopSecretLevelNum = 1;
+		LevelInfo.ActiveLevelEnemiesLife = enemiesLife;
+		LevelInfo.ActiveLevelExpGained = 600;
+		LevelInfo.ActiveLevelMoneyGained = 200;
+		LevelInfo.EnergyCost = 1;
+		SceneManager.sceneLoaded += (s, mode) =>
+		{
+			if (s.name.StartsWith("W"))
+				MissionScene.Build(s.name);
+		};
+		SceneManager.LoadScene(scene);
+		EngineHost.Step();
+		level = UnityEngine.Object.FindObjectOfType<InLevelManager>();
+		player = GameObject.FindGameObjectWithTag("Player");
+		Button start = Find("StartButton").GetComponent<Button>();
+		Assert.True(EngineHost.StepUntil(() => start.interactable, 10f));
+		EngineHost.Press(start.gameObject);
+		Assert.True(EngineHost.StepUntil(() => Camera.main, 3f));
+	}
+
+	static GameObject Find(string name)
+	{
+		return GameObject.Find("UI").GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
+	}
+
+	static string Text(string name)
+	{
+		return Find(name).GetComponent<Text>().text;
+	}
+
+	// A finger drags across the left of the screen by (dx, dy) pixels.
+	static void Drag(float dx, float dy)
+	{
+		var from = new Vector2(400f, 300f);
+		EngineHost.SetTouches(new Touch { fingerId = 1, position = from, phase = TouchPhase.Began });
+		EngineHost.Step();
+		EngineHost.SetTouches(new Touch { fingerId = 1, position = from + new Vector2(dx, dy), phase = TouchPhase.Moved });
+		EngineHost.Step();
+		EngineHost.Step();
+	}
+
+	// Drags the unzoomed view onto a point.
+	void AimAt(Vector3 point)
+	{
+		Transform cam = Camera.main.transform;
+		Vector3 to = point - cam.position;
+		float yaw = Turn(player.transform.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
+		float pitch = Turn(cam.eulerAngles.x, -Mathf.Atan2(to.y, new Vector2(to.x, to.z).magnitude) * Mathf.Rad2Deg);
+		float sens = player.GetComponent<myFPSInputController>().TouchSensMult;
+		Drag(yaw / sens, -pitch / sens);
+	}
+
+	static float Turn(float from, float to)
+	{
+		return ((to - from) % 360f + 540f) % 360f - 180f;
+	}
+
+	void Shoot()
+	{
+		Button button = Find("ShootButton").GetComponent<Button>();
+		Assert.True(EngineHost.StepUntil(() => !player.GetComponent<GunHanddle>().CurrentGun.isReloading(), 5f));
+		EngineHost.Press(button.gameObject);
+		EngineHost.Step(2);
+	}
+
+	Vector3 Head(string human)
+	{
+		return GameObject.Find(human).transform.Find("Head").position;
+	}
+
+	[Fact]
+	public void LookZoomAndHoldBreath()
+	{
+		Play("W1 L2");
+		Drag(200f, 0f);
+		Assert.Equal(10f, player.transform.eulerAngles.y, 2);
+		Drag(-200f, 0f);
+		Find("ZoomSlider").GetComponent<Slider>().value = 1f;
+		EngineHost.Step();
+		Assert.Equal(60f / 5.5f, Camera.main.fieldOfView, 2);
+		Assert.Equal("60m", Text("DistanceText"));
+		Slider breath = Find("BreathBar").GetComponent<Slider>();
+		EngineHost.Press(Find("HoldBreathButton"));
+		EngineHost.Step(30);
+		Assert.Equal(1f, breath.value, 1);
+		EngineHost.Step(90);
+		Assert.Equal(3f, breath.value, 1);
+		Assert.True(EngineHost.StepUntil(() => breath.value == 0f, 5f));
+	}
+
+	[Fact]
+	public void HeadshotKillsInBulletTimeAndWins()
+	{
+		Play("W1 L2");
+		Shoot();
+		Assert.True(GameObject.Find("ActionCamera").GetComponent<Camera>().enabled);
+		Assert.True(EngineHost.StepUntil(() => Find("VictoryPanel").activeSelf, 15f));
+		EngineHost.Step(5);
+		Assert.Equal("69m", Text("Distance"));
+		Assert.Equal(200 + 69, Data.CoinsRewardToShow);
+		Assert.Equal(600, Data.ExpRewardToShow);
+		Assert.Equal("9/10", Text("BulletsText"));
+	}
+
+	[Theory]
+	[InlineData(150, 0.7f, true, false)]
+	[InlineData(100, 0.7f, false, false)]
+	[InlineData(150, 0f, false, true)]
+	public void ShotsDamageHeadshotsDoubleAndPay(int life, float belowHead, bool survives, bool headshot)
+	{
+		Play("W1 L2", enemiesLife: life);
+		AimAt(Head("Target") - new Vector3(0f, belowHead, 0f));
+		Shoot();
+		EngineHost.StepUntil(() => !GameObject.Find("Target") || Find("EnemyAliveWarning").activeSelf, 10f);
+		Assert.Equal(survives, (bool)GameObject.Find("Target"));
+		Assert.Equal(survives, Find("EnemyAliveWarning").activeSelf);
+		Assert.Equal(!survives, EngineHost.StepUntil(() => Find("VictoryPanel").activeSelf, 10f));
+		EngineHost.Step(5);
+		Assert.Equal(headshot, Find("HeadshotAnim").activeSelf);
+		Assert.Equal(!survives && !headshot, Find("BodyshotAnim").activeSelf);
+	}
+
+	[Theory]
+	[InlineData("W1 L2", "", 1, "You were killed.")]
+	[InlineData("W1 L3", "", 1, "The target escaped.")]
+	[InlineData("W1 L4", "", 1, "The enemy overran the area.")]
+	[InlineData("W1 L5", "", 1, "You were discovered.")]
+	[InlineData("W1 L6", "", 1, "Time is over.")]
+	[InlineData("W1 L6", "", 10, "Out of bullets!")]
+	[InlineData("W1 L2", "Citizen", 1, "You shot a civilian. Mission failed.")]
+	public void EachWayToLoseShowsItsText(string scene, string aimAt, int shots, string text)
+	{
+		Play(scene);
+		if (aimAt == "")
+			Drag(0f, 600f);
+		else
+			AimAt(Head(aimAt));
+		for (int i = 0; i < shots; i++)
+			Shoot();
+		Assert.True(EngineHost.StepUntil(() => Find("FailPanel").activeSelf, MissionScene.TimeLimitSeconds + 5));
+		Assert.Equal(text, Text("FailText"));
+		Assert.False(Find("PlayerCanvas").activeSelf);
+	}
+
+	[Fact]
+	public void PauseContinueRestartAndNext()
+	{
+		Play("W1 L2");
+		EngineHost.Press(Find("PauseButton"));
+		Assert.True(Find("PauseMenu").activeSelf);
+		EngineHost.Press(Find("ContinueButton"));
+		Assert.False(Find("PauseMenu").activeSelf);
+		int energy = Data.CheckEnergyPoints();
+		EngineHost.Press(Find("PauseButton"));
+		EngineHost.Press(Find("PauseMenu").transform.Find("RestartButton").gameObject);
+		EngineHost.Step(3);
+		Assert.Equal(energy - 1, Data.CheckEnergyPoints());
+		Assert.NotEqual(level, UnityEngine.Object.FindObjectOfType<InLevelManager>());
+		Assert.True(Find("MissionPanel").activeSelf);
+		EngineHost.Press(Find("StartButton"));
+		EngineHost.Press(Find("PauseButton"));
+		EngineHost.Press(Find("HomeButton"));
+		EngineHost.Step(3);
+		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+	}
+
+	void Step(string panel, Action doIt)
+	{
+		Assert.True(EngineHost.StepUntil(() => Find(panel).activeSelf, 3f));
+		EngineHost.Press(Find(panel).transform.Find("TryItButton").gameObject);
+		EngineHost.Step();
+		doIt();
+		Assert.True(EngineHost.StepUntil(() => Find("NiceJobPanel").activeSelf, 5f));
+		EngineHost.Press(Find("NiceJobPanel").transform.Find("NextButton").gameObject);
+	}
+
+	[Fact]
+	public void FirstLevelTutorialStepByStepThenTheNextLevelOpens()
+	{
+		Play("W1 L1", levelNum: 1);
+		Slider zoom = Find("ZoomSlider").GetComponent<Slider>();
+		Step("TutorialLookAround", () => { Drag(500f, 0f); Drag(500f, 0f); Drag(500f, 0f); });
+		Step("TutorialZoom", () => zoom.value = 1f);
+		Step("TutorialHoldBreath", () => EngineHost.Press(Find("HoldBreathButton")));
+		Assert.True(Find("TutorialShoot").activeSelf);
+		Button shoot = Find("ShootButton").GetComponent<Button>();
+		EngineHost.Step();
+		Assert.False(shoot.interactable);
+		AimAt(Head("Target"));
+		zoom.value = 1f;
+		EngineHost.Press(Find("HoldBreathButton"));
+		EngineHost.Step(15);
+		Assert.True(shoot.interactable);
+		Shoot();
+		Assert.True(EngineHost.StepUntil(() => Find("VictoryPanel").activeSelf, 15f));
+		Assert.Equal(2, Data.GetNumUnlockedLevelsInWorld(1));
+	}
+
+	void KillAll()
+	{
+		foreach (Transform enemy in GameObject.Find("Enemies").transform)
+		{
+			AimAt(enemy.Find("Head").position);
+			Shoot();
+			Assert.True(EngineHost.StepUntil(() => !enemy, 10f));
+		}
+	}
+
+	[Fact]
+	public void FarmMissionCountsBulletsAndPays()
+	{
+		SpecialLevelSelection.missionType = SpecialLevelManager.MissionType.KillEveryoneWithFewBullets;
+		SpecialLevelSelection.distance = SpecialLevelManager.EnemiesDistance.Medium;
+		Play("W1 SL Medium", type: WorldsManager.MissionType.Farm);
+		int enemies = GameObject.Find("Enemies").transform.childCount;
+		Drag(0f, 600f);
+		Shoot();
+		Assert.Equal("1", Text("BulletsText"));
+		KillAll();
+		Assert.True(EngineHost.StepUntil(() => Find("VictoryPanel").activeSelf, 10f));
+		int reward = (int)((int)(2000 * 0.85f * enemies / (enemies + 1)) * 1.5f);
+		Assert.Contains("Bullets fired: " + (enemies + 1) + ".", Text("VictoryText"));
+		Assert.Contains("Reward: " + TextNumberFormat.NumberStringDotInThousands(reward.ToString()) + " coins", Text("VictoryText"));
+		Assert.Equal(reward + level.CoinsThanksToHeadshot, Data.CoinsRewardToShow);
+	}
+
+	[Fact]
+	public void TopSecretMissionCountsWhenWon()
+	{
+		Play("W1 Secret1", type: WorldsManager.MissionType.TopSecret);
+		KillAll();
+		Assert.True(EngineHost.StepUntil(() => Find("VictoryPanel").activeSelf, 10f));
+		Assert.True(Data.ShowTopSecretCompleted);
+		Assert.Equal(1, Data.NumSecretMissionsPassedInCurrentWorld);
+		Assert.Equal(2, player.GetComponent<PlayerExtras>().EnemiesKilled);
+	}
+
+	[Fact]
+	public void HelicopterFliesAndCrashesWhenShot()
+	{
+		Play("W1 L20", levelNum: 20);
+		Transform helicopter = GameObject.Find("Helicopter").transform;
+		Vector3 from = helicopter.position;
+		EngineHost.Step(30);
+		Assert.True(Vector3.Distance(from, helicopter.position) > 3f);
+		AimAt(helicopter.Find("Body").position);
+		Shoot();
+		Assert.True(EngineHost.StepUntil(() => Find("VictoryPanel").activeSelf, 10f));
+		Assert.NotNull(GameObject.Find("Wreck(Clone)"));
+	}
+}

@@ -1,0 +1,266 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Analytics;
+using Assets.SimpleAndroidNotifications;
+using Heyzap;
+using SavedGames;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Ads, analytics, notifications and cloud save: each scene carries the managers object (its copies remove themselves).
+public class ServicesTests : GameTest
+{
+	const int EnergyNote = 345956, DiamondsNote = 629671;
+
+	static HeyzapManager Managers()
+	{
+		SceneWiring.Object("FlurryManager", null, typeof(FlurryManager));
+		SceneWiring.Object("SavedGamesManager", null, typeof(SavedGamesManager));
+		HeyzapManager ads = SceneWiring.Wire(SceneWiring.Object("HeyzapManager", null, typeof(HeyzapManager)).GetComponent<HeyzapManager>());
+		ads.CanvasBlocker.SetActive(false);
+		return ads;
+	}
+
+	static Button ButtonFor(GameObject parent, string name, UnityEngine.Events.UnityAction onClick)
+	{
+		Button button = SceneWiring.Object(name, parent.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
+		button.onClick.AddListener(onClick);
+		return button;
+	}
+
+	static NotificationParams Pending(int id)
+	{
+		return NotificationManager.Pending.SingleOrDefault(n => n.Id == id);
+	}
+
+	static Flurry Analytics()
+	{
+		return MonoSingleton<Flurry>.Instance;
+	}
+
+	// The money shop's energy-for-a-video button and the energy bar beside it, on a phone.
+	Button energyAd;
+	EnergyManager energyBar;
+
+	void MoneyShop()
+	{
+		Application.platform = RuntimePlatform.Android;
+		EngineHost.BuildScene(() =>
+		{
+			Managers();
+			energyBar = SceneWiring.Wire(SceneWiring.Object("Energy", null, typeof(EnergyManager)).GetComponent<EnergyManager>());
+			GameObject shop = SceneWiring.Object("MoneyShop", null, typeof(AudioSource), typeof(Purchaser), typeof(MoneyShopManager));
+			energyAd = ButtonFor(shop, "EnergyFromAd", SceneWiring.Wire(shop.GetComponent<MoneyShopManager>()).EnergyFromAdButton);
+		});
+		EngineHost.Step();
+	}
+
+	[Theory]
+	[InlineData(true, "10/10")]
+	[InlineData(false, "9/10")]
+	public void RewardedVideoGivesAnEnergyPointOnlyWhenWatchedToTheEnd(bool watched, string energy)
+	{
+		Data.SpendEnergyPoints(1);
+		MoneyShop();
+		HZIncentivizedAd.NextResultIncomplete = !watched;
+		EngineHost.Press(energyAd.gameObject);
+		Assert.True(HeyzapManager.Instance.CanvasBlocker.activeSelf);
+		Assert.True(EngineHost.StepUntil(() => !HeyzapManager.Instance.CanvasBlocker.activeSelf, 1));
+		Assert.Equal(energy, energyBar.energyText.text);
+		Assert.Equal(watched, Pending(EnergyNote) == null);
+	}
+
+	[Fact]
+	public void WithoutAVideoTheBlockerGivesUpAfterFiveSeconds()
+	{
+		Data.SpendEnergyPoints(1);
+		MoneyShop();
+		HZIncentivizedAd.NoFill = true;
+		EngineHost.Press(energyAd.gameObject);
+		EngineHost.Step(140);
+		Assert.True(HeyzapManager.Instance.CanvasBlocker.activeSelf);
+		EngineHost.Step(20);
+		Assert.False(HeyzapManager.Instance.CanvasBlocker.activeSelf);
+		Assert.Equal("9/10", energyBar.energyText.text);
+	}
+
+	// blockAds is the code's own switch (true as shipped); the other cases lift it to reach NoAds and Sessions.
+	[Theory]
+	[InlineData(true, false, 5, 0)]
+	[InlineData(false, true, 5, 0)]
+	[InlineData(false, false, 1, 0)]
+	[InlineData(false, false, 2, 1)]
+	public void InterstitialsFollowTheirGates(bool blockAds, bool noAds, int sessions, int shown)
+	{
+		Data.NoAds = noAds;
+		Data.Sessions = sessions;
+		EngineHost.BuildScene(() => typeof(HeyzapManager).GetField("blockAds", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Managers(), blockAds));
+		EngineHost.Step();
+		HeyzapManager.Instance.FetchInterstitial();
+		HeyzapManager.Instance.ShowInterstitial();
+		Assert.Equal(shown, HZInterstitialAd.ShowCount);
+	}
+
+	[Fact]
+	public void DoubleCoinsVideoDoublesThePendingRewardOnce()
+	{
+		Data.CoinsRewardToShow = 300;
+		CoinsAndDoubleReward panel = null;
+		EngineHost.BuildScene(() =>
+		{
+			Managers();
+			panel = SceneWiring.Wire(SceneWiring.Object("CoinsRewardPanel", null, typeof(CoinsAndDoubleReward)).GetComponent<CoinsAndDoubleReward>());
+		});
+		for (int i = 0; i < 2; i++)
+		{
+			HeyzapManager.Instance.ShowRewardedVideo(HeyzapManager.RewardedVideoReward.DoubleCoinsReward);
+			EngineHost.Step(3);
+		}
+		Assert.Equal(600, Data.CoinsRewardToShow);
+		Assert.Equal("+600", panel.CoinsRewardText.text);
+	}
+
+	// The menu starts the mission; its scene, with its own copies of the managers, reports the result.
+	[Theory]
+	[InlineData(WorldsManager.MissionType.Normal, "Normal Mission Tracking")]
+	[InlineData(WorldsManager.MissionType.Farm, "Special Mission Tracking")]
+	public void OneSessionLogsMissionResultsWithWhereTheyWerePlayed(WorldsManager.MissionType type, string eventName)
+	{
+		SceneManager.sceneLoaded += (scene, mode) => Managers();
+		EngineHost.BuildScene(() => Managers());
+		LevelInfo.ActiveWorldNum = 2;
+		LevelInfo.ActiveLevelNum = 4;
+		WorldsManager.selectedMissionType = type;
+		FlurryManager.Instance.MissionStarted(true);
+		SceneManager.LoadScene("W2 L4");
+		EngineHost.Step(2);
+		FlurryManager.Instance.UnIntentoMas();
+		FlurryManager.Instance.MissionFinished();
+		if (type == WorldsManager.MissionType.Farm)
+			FlurryManager.Instance.FarmMissionFinished(false);
+		Assert.Single(Analytics().Sessions);
+		Flurry.LoggedEvent logged = Assert.Single(Analytics().Events);
+		Assert.Equal(eventName, logged.Name);
+		Assert.Equal("2", logged.Parameters["N World"]);
+		if (type == WorldsManager.MissionType.Normal)
+			Assert.Equal(new[] { "4", "2", "1" }, new[] { logged.Parameters["N Mission"], logged.Parameters["Intentos"], logged.Parameters["Recommended Weapon"] });
+		else
+			Assert.Equal("0", logged.Parameters["Victory"]);
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void PlayingALevelSchedulesTheEnergyFullReminderUnlessTurnedOff(bool notificationsOn)
+	{
+		Data.ShowNotifications = notificationsOn;
+		LevelInfo.ActiveWorldNum = 1;
+		LevelInfo.ActiveLevelNum = 2;
+		LevelInfo.EnergyCost = 1;
+		Button play = null;
+		EngineHost.BuildScene(() => play = ButtonFor(SceneWiring.Object("Scripts", null, typeof(ChangeSceneButtons)), "Play", UnityEngine.Object.FindObjectOfType<ChangeSceneButtons>().PlaySelectedLevel));
+		EngineHost.Press(play.gameObject);
+		Assert.Equal(9, Data.CheckEnergyPoints());
+		Assert.Equal(notificationsOn ? TimeSpan.FromMinutes(15) : (TimeSpan?)null, Pending(EnergyNote)?.Delay);
+	}
+
+	[Fact]
+	public void DailyDiamondsRemindADayLaterUntilNotificationsAreTurnedOff()
+	{
+		Data.SpendEnergyPoints(1);
+		DiamondsPerTime daily = null;
+		EngineHost.BuildScene(() => daily = SceneWiring.Wire(SceneWiring.Object("Diamonds", null, typeof(DiamondsPerTime)).GetComponent<DiamondsPerTime>()));
+		daily.ErBoton.onClick.AddListener(daily.GetDiamondsPressed);
+		EngineHost.Press(daily.ErBoton.gameObject);
+		Assert.Equal(10, Data.Diamonds);
+		Assert.Equal(TimeSpan.FromDays(1), Pending(DiamondsNote).Delay);
+		Assert.NotNull(Pending(EnergyNote));
+		Data.ShowNotifications = false;
+		Assert.Empty(NotificationManager.Pending);
+	}
+
+	// One level beaten and synced; then either the app is reinstalled (the cloud is ahead) or the device plays on (it is ahead).
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void TheFurtherAlongCopyWinsAndTheOtherSideIsRewritten(bool cloudAhead)
+	{
+		EngineHost.BuildScene(() => Managers());
+		LevelInfo.ActiveWorldNum = 1;
+		LevelInfo.ActiveLevelNum = 1;
+		Data.CheckUnlockNewLevel();
+		Data.Coins = 700;
+		SavedGamesManager.Instance.LoadDataAndSaveIfNecessary();
+		if (cloudAhead)
+		{
+			PlayerPrefs.DeleteAll();
+			PlayerPrefs.Save();
+			Restart();
+		}
+		else
+		{
+			Data.CheckUnlockNewLevel();
+			Data.Coins = 50;
+		}
+		SavedGamesManager.Instance.LoadDataAndSaveIfNecessary();
+		Restart();
+		Data.JsonData cloud = JsonUtility.FromJson<Data.JsonData>(CloudSavedGames.Read());
+		Assert.Equal(cloudAhead ? 2 : 3, Data.TotalNumLevelsCompleted());
+		Assert.Equal(Data.TotalNumLevelsCompleted(), Data.TotalNumLevelsCompleted(cloud));
+		Assert.Equal(cloudAhead ? 700 : 50, Data.Coins);
+		Assert.Equal(Data.Coins, cloud.coins);
+	}
+
+	[Fact]
+	public void ClockTestPrintsWhatTheTimeServiceAnswers()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		using HttpListener server = new HttpListener();
+		server.Prefixes.Add(address);
+		server.Start();
+		Task.Run(() =>
+		{
+			HttpListenerContext context = server.GetContext();
+			byte[] body = Encoding.UTF8.GetBytes("<dateTime>2020-02-02T10:00:00Z</dateTime>");
+			context.Response.OutputStream.Write(body, 0, body.Length);
+			context.Response.Close();
+		});
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			EngineHost.BuildScene(() => typeof(PruebasReloj).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(new GameObject("Clock").AddComponent<PruebasReloj>(), address));
+			Assert.True(EngineHost.StepUntil(() => { Thread.Sleep(5); return log.ToString().Contains("3"); }, 60));
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Equal(new[] { "1", "2", "<dateTime>2020-02-02T10:00:00Z</dateTime>", "3" }, log.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries));
+	}
+
+	[Fact]
+	public void CanvasClockShowsTheOnlineTimeEverySecond()
+	{
+		Text clock = null;
+		EngineHost.BuildScene(() => clock = new GameObject("Clock", typeof(Text), typeof(PrintTimeOnCanvas)).GetComponent<Text>());
+		EngineHost.Step();
+		Assert.InRange(DateTime.Parse(clock.text), GlobalDateTime.GetOnlineDateTime().AddSeconds(-2), GlobalDateTime.GetOnlineDateTime());
+		clock.text = "";
+		EngineHost.Step(31);
+		Assert.NotEqual("", clock.text);
+	}
+}

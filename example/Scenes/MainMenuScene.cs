@@ -7,6 +7,7 @@ using UnityEngine.UI;
 // Unity's part for the "MainMenu" scene (also opened as "MapWorlds"): the world map with its mission buttons, the
 // armory (shop), the energy, level and free diamonds bars, the popups, and the object tagged "Scripts" that holds
 // the menu's managers. Buttons get the calls the scene's inspector gives them (persistent onClick listeners).
+// The armory (ShopScene) and the money shop (MoneyShopScene) are the menu's too: the "Shop" and "MoneyShop" scenes.
 // The canvas comes before "Scripts" so the weapon buttons choose the active weapon before WorldsManager wakes.
 public static class MainMenuScene
 {
@@ -17,17 +18,13 @@ public static class MainMenuScene
 		new GameObject("EventSystem", typeof(EventSystem));
 		new GameObject("Ambient", typeof(AudioSource)).tag = "Ambient";
 		Transform canvas = new GameObject("Canvas", typeof(Canvas)).transform;
-		Transform prefabs = Hidden("Prefabs", null).transform;
-
-		GameObject scripts = new GameObject("Scripts", typeof(AudioSource), typeof(WorldsManager), typeof(ShopInterfaceScript), typeof(CharacterInfo),
-			typeof(MoneyShopManager), typeof(SpecialOffersManager), typeof(Purchaser), typeof(OptionsMenu), typeof(ChangeSceneButtons),
-			typeof(UITutorialsPack), typeof(BackButtonManager));
+		GameObject scripts = new GameObject("Scripts", typeof(AudioSource), typeof(WorldsManager), typeof(ChangeSceneButtons), typeof(UITutorialsPack), typeof(BackButtonManager));
 		scripts.tag = "Scripts";
+		ShopScene.AddShop(scripts, canvas);
+		MoneyShopScene.AddMoneyShop(scripts, canvas);
 		var wm = scripts.GetComponent<WorldsManager>();
 		var shop = scripts.GetComponent<ShopInterfaceScript>();
 		var money = scripts.GetComponent<MoneyShopManager>();
-		var offers = scripts.GetComponent<SpecialOffersManager>();
-		var tutorials = scripts.GetComponent<UITutorialsPack>();
 		var back = scripts.GetComponent<BackButtonManager>();
 
 		// Menus, popups and the top bar.
@@ -36,17 +33,16 @@ public static class MainMenuScene
 		wm.SelectedLevel = new Material(new Shader()) { name = "SelectedLevel" };
 		wm.UnSelectedLevel = new Material(new Shader()) { name = "UnSelectedLevel" };
 		Transform popups = Hidden("Popups", canvas).transform;
-		wm.EnergyWarning = PopUp("EnergyWarning", canvas);
-		shop.SelectWeaponPopUp = PopUp("SelectWeaponPopUp", canvas);
-		shop.NoMoneyWarning = money.NoMoneyWarning = PopUp("NoMoneyWarning", canvas);
-		money.MaxEnergyWarning = PopUp("MaxEnergyWarning", canvas);
+		wm.EnergyWarning = Popup("EnergyWarning", canvas);
 		shop.CoinsText = money.CoinsText = Label("CoinsText", canvas);
 		shop.DiamondsText = money.DiamondsText = Label("DiamondsText", canvas);
 		wm.EnergyShopButton = Btn("EnergyShopButton", canvas, () => menus.SwitchShop(2));
 		shop.CoinsShopButton = Btn("CoinsShopButton", canvas, () => menus.SwitchShop(2));
 		shop.DiamondsShopButton = money.DiamondsShopButton = Btn("DiamondsShopButton", canvas, () => menus.SwitchShop(2));
 		SceneWiring.Wire(SceneWiring.Object("EnergyBar", canvas, typeof(EnergyManager)).GetComponent<EnergyManager>());
-		SceneWiring.Wire(SceneWiring.Object("LevelBar", canvas, typeof(LevelUpInfo)).GetComponent<LevelUpInfo>());
+		var levelBar = SceneWiring.Object("LevelBar", canvas, typeof(LevelUpInfo)).GetComponent<LevelUpInfo>();
+		levelBar.LevelUpWarning = Hidden("LevelUpWarning", levelBar.transform);
+		SceneWiring.Wire(levelBar);
 		var diamonds = SceneWiring.Object("FreeDiamonds", canvas, typeof(DiamondsPerTime)).GetComponent<DiamondsPerTime>();
 		diamonds.DiamondsCount = shop.DiamondsText;
 		diamonds.ErBoton = Btn("ErBoton", diamonds.transform, diamonds.GetDiamondsPressed);
@@ -78,15 +74,7 @@ public static class MainMenuScene
 		wm.NeverShowRateUsButton = Btn("Never", wm.RateUsWarning.transform, wm.DoNotShowRateUsAgain).gameObject;
 		GameObject waiting = Panel(popups, "WaitingWarningNewUI");
 		Btn("WatchAd", waiting.transform, () => waiting.SetActive(false)).onClick.AddListener(wm.WatchAdWatchedToPlaySpecialLevel);
-		PopUp farmWait = PopUp("FarmWaitingPopUp", canvas);
-		offers.CoinsPanel = Panel(popups, "CoinsPanel");
-		offers.CoinsPanelText = Label("Text", offers.CoinsPanel.transform);
-		offers.DiamondsPanel = Panel(popups, "DiamondsPanel");
-		offers.DiamondsPanelText = Label("Text", offers.DiamondsPanel.transform);
-		offers.WeaponPanel = Panel(popups, "WeaponPanel");
-		offers.WeaponPanelText = Label("Text", offers.WeaponPanel.transform);
-		money.BuyCoinsWarning = Hidden("BuyCoinsWarning", canvas);
-		money.BuyEnergyWarning = Hidden("BuyEnergyWarning", canvas);
+		PopUp farmWait = Popup("FarmWaitingPopUp", canvas);
 
 		// The mission panel: level and world steps, start, and the window of the top secret missions.
 		wm.SelectWorldAndLevelButtons = new[] { Btn("PreviousLevel", canvas, wm.PreviousLevelButton).gameObject, Btn("NextLevel", canvas, wm.NextLevelButton).gameObject,
@@ -151,98 +139,44 @@ public static class MainMenuScene
 			SceneWiring.Wire(farm);
 		}
 
-		// The armory: a button per weapon, the stats and upgrades of the shown one, and their confirmations.
-		var armory = SceneWiring.Object("Armory", canvas, typeof(RectTransform)).GetComponent<RectTransform>();
-		armory.anchoredPosition = new Vector2(1280, 0);
-		tutorials.Armory = armory;
-		Transform row = SceneWiring.Object("Weapons", armory).transform;
-		Transform models = SceneWiring.Object("Models", null).transform;
-		foreach (WeaponsDatabase.WeaponId id in Enum.GetValues(typeof(WeaponsDatabase.WeaponId)))
-		{
-			if (id == WeaponsDatabase.WeaponId.None)
-				continue;
-			var weapon = SceneWiring.Object(id.ToString(), row, typeof(Image), typeof(Button), typeof(WeaponInfo)).GetComponent<WeaponInfo>();
-			weapon.WeaponId = id;
-			weapon.Model = Hidden("Model " + id, models);
-			weapon.prefabToInstantiate = SceneWiring.Object(id + " model", prefabs);
-			weapon.GetComponent<Button>().onClick.AddListener(weapon.FillInterface);
-			Label("Text", weapon.transform);
-			SceneWiring.Object("StatusIcon", weapon.transform);
-		}
-		shop.showBenefits = SceneWiring.Object("showBenefits", armory, typeof(RectTransform)).GetComponent<RectTransform>();
-		// The stat bars, and for each upgrade its button and its window, whose Confirm and Close call the shop.
-		foreach (string stat in new[] { "Damage", "Zoom", "Precision", "Recoil", "Frecuency", "Breath", "Health", "BulletsLightness" })
-			typeof(ShopInterfaceScript).GetField(stat).SetValue(shop, Bar(stat, armory));
-		Transform lightness = SceneWiring.Object("Lightness", armory, typeof(CanvasGroup)).transform;
-		foreach (string up in new[] { "LevelUp", "BulletsUp", "SoundSuppressor", "PurchaseWeapon", "BreathUp", "HealthUp", "BulletsLightnessUp" })
-		{
-			GameObject warning = Hidden(up + "Warning", armory);
-			typeof(ShopInterfaceScript).GetField(up + "Warning").SetValue(shop, warning);
-			typeof(ShopInterfaceScript).GetField(up + "Button").SetValue(shop, Btn(up + "Button", up == "BulletsLightnessUp" ? lightness : armory, Call(shop, "On" + up + "Button")));
-			Btn("Confirm", warning.transform, Call(shop, up + "Confirmed") ?? Call(shop, "On" + up + "Confirmed"));
-			Btn("Close", warning.transform, () => shop.WarningExit(warning));
-		}
-		shop.MoneyShopButton = SceneWiring.Object("MoneyShopButton", armory, typeof(Image), typeof(Button), typeof(AnimationsScript)).GetComponent<AnimationsScript>();
-		shop.MoneyShopButton.GetComponent<Button>().onClick.AddListener(shop.GoToMoneyShop);
-		shop.DiamondsPriceOnPanel = Hidden("DiamondsPriceOnPanel", armory);
-		Btn("Exit", armory, shop.ExitButton);
-
-		// The daily chest: each day's panel holds two weapon cards whose child 1 is the weapon's image.
-		offers.ChestImage = SceneWiring.Object("Chest", SceneWiring.Object("Offer", canvas).transform, typeof(Image)).GetComponent<Image>();
-		offers.ClockText = Label("ClockText", offers.ChestImage.transform.parent);
-		GameObject[] days = new GameObject[4];
-		for (int d = 0; d < 4; d++)
-		{
-			days[d] = Hidden("PanelRewardsDay" + (2 * d + 2), offers.ChestImage.transform.parent);
-			Transform cards = SceneWiring.Object("Cards", days[d].transform).transform;
-			for (int c = 0; c < 2; c++)
-			{
-				Transform card = SceneWiring.Object("Card " + (c + 1), cards).transform;
-				Label("Name", card);
-				SceneWiring.Object("Image", card, typeof(Image)).GetComponent<Image>().sprite = new Sprite();
-			}
-		}
-		offers.PanelRewardsDay2 = days[0];
-		offers.PanelRewardsDay4 = days[1];
-		offers.PanelRewardsDay6 = days[2];
-		offers.PanelRewardsDay8 = days[3];
-		Btn("OpenChest", offers.ChestImage.transform.parent, offers.OpenChestButton);
-
 		foreach (MonoBehaviour script in scripts.GetComponents<MonoBehaviour>())
 			SceneWiring.Wire(script);
 	}
 
-	static GameObject Hidden(string name, Transform parent)
+	internal static GameObject Hidden(string name, Transform parent)
 	{
 		GameObject go = SceneWiring.Object(name, parent);
 		go.SetActive(false);
 		return go;
 	}
 
-	static Text Label(string name, Transform parent)
+	internal static Text Label(string name, Transform parent)
 	{
 		return SceneWiring.Object(name, parent, typeof(Text)).GetComponent<Text>();
 	}
 
-	static PopUp PopUp(string name, Transform parent)
+	internal static PopUp Popup(string name, Transform parent)
 	{
 		PopUp popUp = SceneWiring.Object(name, parent, typeof(PopUp)).GetComponent<PopUp>();
 		popUp.gameObject.SetActive(false);
 		return popUp;
 	}
 
-	// A button with its label (the label's name given when a script reads it by name).
-	static Button Btn(string name, Transform parent, UnityAction onClick, string label = "Text")
+	// A button with its label (the label's name given when a script reads it by name; none: the button's own text).
+	internal static Button Btn(string name, Transform parent, UnityAction onClick, string label = "Text")
 	{
 		Button button = SceneWiring.Object(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
 		if (onClick != null)
 			button.onClick.AddListener(onClick);
-		Label(label, button.transform);
+		if (label == null)
+			button.gameObject.AddComponent<Text>();
+		else
+			Label(label, button.transform);
 		return button;
 	}
 
 	// A window over the menu (its parent the popups layer): its close button also answers the back key.
-	static GameObject Panel(Transform popups, string name, params Type[] scripts)
+	internal static GameObject Panel(Transform popups, string name, params Type[] scripts)
 	{
 		return Panel(popups, name, null, scripts);
 	}
@@ -253,6 +187,15 @@ public static class MainMenuScene
 		panel.SetActive(false);
 		Btn("Close", panel.transform, close ?? (() => { panel.SetActive(false); popups.gameObject.SetActive(false); })).gameObject.AddComponent<IAmAWindowBackButton>();
 		return panel;
+	}
+
+	// A window closed at the start, with its Confirm and Close buttons (close given the window).
+	internal static GameObject Warning(string name, Transform parent, UnityAction confirm, Action<GameObject> close)
+	{
+		GameObject window = Hidden(name, parent);
+		Btn("Confirm", window.transform, confirm);
+		Btn("Close", window.transform, () => close(window));
+		return window;
 	}
 
 	// A mission button (for a sniper), its child 0 the completed stamp.
@@ -269,7 +212,7 @@ public static class MainMenuScene
 	}
 
 	// A stat bar: the background and fill that the shop's upgrade preview copies.
-	static Slider Bar(string name, Transform parent)
+	internal static Slider Bar(string name, Transform parent)
 	{
 		Slider slider = SceneWiring.Object(name, parent, typeof(Slider)).GetComponent<Slider>();
 		SceneWiring.Object("Background", slider.transform, typeof(Image));
@@ -277,7 +220,7 @@ public static class MainMenuScene
 		return slider;
 	}
 
-	static UnityAction Call(object target, string method)
+	internal static UnityAction Call(object target, string method)
 	{
 		return (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, method, false, false);
 	}

@@ -24,6 +24,12 @@ public abstract class GameTest : IDisposable
 	{
 		LevelInfo.ActiveWorldNum = LevelInfo.ActiveLevelNum = LevelInfo.ActiveTopSecretLevelNum = -1;
 		LevelInfo.ActiveLevelExpGained = LevelInfo.ActiveLevelMoneyGained = 0;
+		LevelInfo.ActiveLevelEnemiesLife = 100;
+		LevelInfo.EnergyCost = 1;
+		SpecialLevelSelection.distance = default(SpecialLevelManager.EnemiesDistance);
+		SpecialLevelSelection.missionType = default(SpecialLevelManager.MissionType);
+		SpecialLevelSelection.enemiesHP = 100;
+		SpecialLevelSelection.sceneName = string.Empty;
 		InLevelManager.WorldName = "MapWorlds";
 		WorldsManager.selectedMissionType = WorldsManager.MissionType.Normal;
 		MultiplayerInterface.multiplayerState = MultiplayerInterface.MultiplayerState.FirstGame;

@@ -1,4 +1,4 @@
-// Stand-in for the Flurry SDK's Flurry analytics object. Plain: nothing is sent; the log level,
+// Stand-in for the Flurry SDK's Flurry analytics object. Plain: nothing is sent; the
 // started sessions and logged events (name and a copy of the parameters) are kept for reading.
 using System.Collections.Generic;
 
@@ -8,8 +8,6 @@ namespace Analytics
 	{
 		public class Session
 		{
-			public string IOSApiKey;
-			public string AndroidApiKey;
 		}
 
 		public class LoggedEvent
@@ -18,18 +16,16 @@ namespace Analytics
 			public Dictionary<string, string> Parameters;
 		}
 
-		public LogLevel Level;
 		public readonly List<Session> Sessions = new List<Session>();
 		public readonly List<LoggedEvent> Events = new List<LoggedEvent>();
 
 		public void SetLogLevel(LogLevel level)
 		{
-			Level = level;
 		}
 
 		public void StartSession(string iOSApiKey, string androidApiKey)
 		{
-			Sessions.Add(new Session { IOSApiKey = iOSApiKey, AndroidApiKey = androidApiKey });
+			Sessions.Add(new Session());
 		}
 
 		public EventRecordStatus LogEvent(string eventName, Dictionary<string, string> parameters)

@@ -11,9 +11,7 @@ public static class PhotonNetwork
 {
 	public class SentRpc
 	{
-		public PhotonView view;
 		public string methodName;
-		public PhotonTargets target;
 		public object[] args;
 	}
 
@@ -153,14 +151,6 @@ public static class PhotonNetwork
 	public static void DeliverStreamForHost(IPunObservable observable, params object[] values)
 	{
 		observable.OnPhotonSerializeView(new PhotonStream(false, values), new PhotonMessageInfo());
-	}
-
-	// What our observable writes when PUN would send it.
-	public static object[] WriteStreamForHost(IPunObservable observable)
-	{
-		PhotonStream stream = new PhotonStream(true, null);
-		observable.OnPhotonSerializeView(stream, new PhotonMessageInfo());
-		return stream.values.ToArray();
 	}
 
 	public static void ResetForHost()

@@ -41,7 +41,7 @@ public class PhotonView : Photon.MonoBehaviour
 			Debug.LogError("RPCs can only be sent in rooms: " + methodName);
 			return;
 		}
-		PhotonNetwork.SentRpcs.Add(new PhotonNetwork.SentRpc { view = this, methodName = methodName, target = target, args = parameters });
+		PhotonNetwork.SentRpcs.Add(new PhotonNetwork.SentRpc { methodName = methodName, args = parameters });
 	}
 }
 

@@ -6,14 +6,12 @@ using UnityEngine;
 public class TouchScreenVal
 {
 	Rect area;
-	TouchPosition position;
 	int fingerId = -1;
 	Vector2 start, last;
 
 	public TouchScreenVal(Rect area, TouchPosition position)
 	{
 		this.area = area;
-		this.position = position;
 	}
 
 	public Vector2 OnDragDirection(bool sinceLastCall)

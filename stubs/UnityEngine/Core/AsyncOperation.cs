@@ -11,7 +11,6 @@ namespace UnityEngine
 		public float progress { get; internal set; }
 		public bool isDone { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		public event Action<AsyncOperation> completed;
 
 		internal void Complete()
@@ -26,11 +25,9 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task<byte[]> request;
-		string failure;
 
 		public WWW(string url)
 		{
-			this.url = url;
 			request = Fetch(url);
 		}
 
@@ -40,14 +37,11 @@ namespace UnityEngine
 			{
 				return await client.GetByteArrayAsync(address).ConfigureAwait(false);
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				failure = e.Message;
 				return new byte[0];
 			}
 		}
-
-		public string url { get; private set; }
 
 		public bool isDone
 		{
@@ -67,11 +61,6 @@ namespace UnityEngine
 		public string text
 		{
 			get { return System.Text.Encoding.UTF8.GetString(bytes); }
-		}
-
-		public string error
-		{
-			get { return isDone ? failure : null; }
 		}
 
 		public void Dispose()

@@ -8,24 +8,12 @@ namespace UnityEngine
 	{
 		public static int width { get; internal set; } = 1280;
 		public static int height { get; internal set; } = 720;
-		public static float dpi { get; internal set; } = 160f;
-		public static int sleepTimeout { get; set; }
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
-		public Color backgroundColor { get; set; }
-		public int cullingMask { get; set; } = -1;
 
 		public static Camera main
 		{
@@ -38,16 +26,6 @@ namespace UnityEngine
 		public float aspect
 		{
 			get { return (float)Screen.width / Screen.height; }
-		}
-
-		public int pixelWidth
-		{
-			get { return Screen.width; }
-		}
-
-		public int pixelHeight
-		{
-			get { return Screen.height; }
 		}
 
 		// The camera-space direction (z = 1) through a viewport point (0..1 on both axes).
@@ -96,11 +74,6 @@ namespace UnityEngine
 		public Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
-		}
-
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
 		}
 	}
 }

@@ -399,8 +399,6 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal readonly string methodName;
-		readonly IEnumerator first;
 		internal bool done;
 		object waitingOn;
 		int frame;
@@ -409,15 +407,7 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			first = routine;
 			stack.Push(routine);
-			string type = routine.GetType().Name;
-			methodName = type.StartsWith("<") ? type.Substring(1, type.IndexOf('>') - 1) : type;
-		}
-
-		internal bool Started(IEnumerator routine)
-		{
-			return ReferenceEquals(first, routine);
 		}
 
 		internal void Wait(object instruction)

@@ -25,13 +25,13 @@ namespace UnityEngine
 		}
 
 		// Runs frames until the condition holds; false when it still doesn't after maxSeconds of game time.
-		public static bool StepUntil(Func<bool> condition, float maxSeconds = 60f, float deltaTime = DefaultDeltaTime)
+		public static bool StepUntil(Func<bool> condition, float maxSeconds = 60f)
 		{
-			for (float t = 0f; t <= maxSeconds; t += deltaTime)
+			for (float t = 0f; t <= maxSeconds; t += DefaultDeltaTime)
 			{
 				if (condition())
 					return true;
-				Step(1, deltaTime);
+				Step(1, DefaultDeltaTime);
 			}
 			return condition();
 		}
@@ -52,32 +52,9 @@ namespace UnityEngine
 			Input.next.keysDown.Add(key);
 		}
 
-		public static void HoldKey(KeyCode key)
-		{
-			Input.next.keysHeld.Add(key);
-		}
-
 		public static void PressButton(string buttonName)
 		{
 			Input.next.buttonsDown.Add(buttonName);
-		}
-
-		public static void SetAxis(string axisName, float value)
-		{
-			Input.next.axes[axisName] = value;
-		}
-
-		public static void SetMouse(Vector3 position, bool pressed = false)
-		{
-			Input.mousePosition = position;
-			if (pressed)
-				Input.next.mouseDown.Add(0);
-		}
-
-		public static void SetScreen(int width, int height)
-		{
-			Screen.width = width;
-			Screen.height = height;
 		}
 
 		// A finger on a UI object: pointer down, pointer up and click on the components that handle them.

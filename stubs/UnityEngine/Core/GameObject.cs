@@ -98,16 +98,6 @@ namespace UnityEngine
 			get { return !destroyed && active && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
 		}
 
-		public SceneManagement.Scene scene
-		{
-			get { return SceneManagement.SceneManager.SceneOf(this); }
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
-
 		public void SetActive(bool value)
 		{
 			if (active == value)
@@ -144,11 +134,6 @@ namespace UnityEngine
 			return (T)(object)GetComponent(typeof(T));
 		}
 
-		public Component GetComponent(string type)
-		{
-			return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
@@ -167,11 +152,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return (Component)InChildren(type, false).FirstOrDefault();
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -216,21 +196,6 @@ namespace UnityEngine
 
 		// --- Messages ---
 
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
-		}
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!activeInHierarchy)
@@ -240,12 +205,6 @@ namespace UnityEngine
 				received |= Engine.Call(mb, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>())
-				Engine.Call(mb, methodName, value);
 		}
 
 		// --- Find ---

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input: the touches, keys, buttons and mouse that EngineHost sets for the next frame.
+// Stand-in for Unity's Input: the touches, keys and buttons that EngineHost sets for the next frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,10 +16,7 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -29,16 +26,11 @@ namespace UnityEngine
 		{
 			public Touch[] touches = new Touch[0];
 			public HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-			public HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
 			public HashSet<string> buttonsDown = new HashSet<string>();
-			public HashSet<int> mouseDown = new HashSet<int>();
-			public HashSet<int> mouseHeld = new HashSet<int>();
-			public Dictionary<string, float> axes = new Dictionary<string, float>();
 		}
 
 		internal static State current = new State();
 		internal static State next = new State();
-		static Vector3 mouse;
 
 		internal static void NextFrame()
 		{
@@ -50,7 +42,6 @@ namespace UnityEngine
 		{
 			current = new State();
 			next = new State();
-			mouse = Vector3.zero;
 		}
 
 		public static int touchCount
@@ -58,25 +49,9 @@ namespace UnityEngine
 			get { return current.touches.Length; }
 		}
 
-		public static Touch[] touches
-		{
-			get { return (Touch[])current.touches.Clone(); }
-		}
-
 		public static Touch GetTouch(int index)
 		{
 			return current.touches[index];
-		}
-
-		public static bool touchSupported
-		{
-			get { return true; }
-		}
-
-		public static Vector3 mousePosition
-		{
-			get { return mouse; }
-			internal set { mouse = value; }
 		}
 
 		public static bool GetKeyDown(KeyCode key)
@@ -84,44 +59,9 @@ namespace UnityEngine
 			return current.keysDown.Contains(key);
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return current.keysDown.Contains(key) || current.keysHeld.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return false;
-		}
-
 		public static bool GetButtonDown(string buttonName)
 		{
 			return current.buttonsDown.Contains(buttonName);
-		}
-
-		public static bool GetButton(string buttonName)
-		{
-			return current.buttonsDown.Contains(buttonName);
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			return current.mouseDown.Contains(button);
-		}
-
-		public static bool GetMouseButton(int button)
-		{
-			return current.mouseDown.Contains(button) || current.mouseHeld.Contains(button);
-		}
-
-		public static bool GetMouseButtonUp(int button)
-		{
-			return false;
-		}
-
-		public static float GetAxis(string axisName)
-		{
-			return current.axes.TryGetValue(axisName, out float v) ? v : 0f;
 		}
 	}
 

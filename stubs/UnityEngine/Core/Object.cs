@@ -41,11 +41,6 @@ namespace UnityEngine
 
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";
@@ -148,31 +143,6 @@ namespace UnityEngine
 
 		// --- Instantiate ---
 
-		public static Object Instantiate(Object original)
-		{
-			return Clone(original, null, false, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Clone(original, parent, false, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Clone(original, parent, instantiateInWorldSpace, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Clone(original, null, false, Tuple.Create(position, rotation));
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Clone(original, parent, true, Tuple.Create(position, rotation));
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Clone(original, null, false, null);
@@ -191,11 +161,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Clone(original, null, false, Tuple.Create(position, rotation));
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Clone(original, parent, true, Tuple.Create(position, rotation));
 		}
 
 		static Object Clone(Object original, Transform parent, bool worldStays, Tuple<Vector3, Quaternion> placement)

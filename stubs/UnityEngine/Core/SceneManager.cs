@@ -1,7 +1,6 @@
 // Stand-in for Unity's SceneManager: scenes by name. Loading one destroys the objects of the loaded scenes
 // (except DontDestroyOnLoad ones), makes the new scene active and raises sceneLoaded, where the host builds
 // the scene's objects (Awake and OnEnable run once the handler has built them all, fields in place).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
@@ -24,40 +23,15 @@ namespace UnityEngine.SceneManagement
 			get { return SceneManager.NameOf(handle); }
 		}
 
-		public int buildIndex
-		{
-			get { return -1; }
-		}
-
-		public bool isLoaded
-		{
-			get { return IsValid(); }
-		}
-
 		public bool IsValid()
 		{
 			return SceneManager.NameOf(handle) != null;
-		}
-
-		public int rootCount
-		{
-			get { return GetRootGameObjects().Length; }
 		}
 
 		public GameObject[] GetRootGameObjects()
 		{
 			int h = handle;
 			return Engine.AllGameObjects().Where(go => go.transform.parent == null && go.sceneHandle == h).ToArray();
-		}
-
-		public static bool operator ==(Scene a, Scene b)
-		{
-			return a.handle == b.handle;
-		}
-
-		public static bool operator !=(Scene a, Scene b)
-		{
-			return a.handle != b.handle;
 		}
 
 		public override bool Equals(object other)
@@ -101,16 +75,6 @@ namespace UnityEngine.SceneManagement
 			if (handle == Scene.DontDestroyHandle)
 				return "DontDestroyOnLoad";
 			return loaded.Where(s => s.Key == handle).Select(s => s.Value).FirstOrDefault();
-		}
-
-		internal static Scene SceneOf(GameObject go)
-		{
-			return new Scene { handle = go.transform.root.gameObject.sceneHandle };
-		}
-
-		public static int sceneCount
-		{
-			get { return loaded.Count; }
 		}
 
 		public static Scene GetActiveScene()
@@ -193,7 +157,6 @@ namespace UnityEngine.SceneManagement
 			loaded.Add(new KeyValuePair<int, string>(scene.handle, sceneName));
 			int previous = ActiveHandle;
 			ActiveHandle = scene.handle;
-			Time.levelLoadTime = Time.time;
 			Engine.Build(() => sceneLoaded?.Invoke(scene, mode));
 			if (mode == LoadSceneMode.Additive && NameOf(previous) != null)
 				ActiveHandle = previous;

@@ -113,11 +113,6 @@ namespace UnityEngine
 			return parentTransform == null ? p : parentTransform.TransformPoint(p);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z)
-		{
-			return TransformPoint(new Vector3(x, y, z));
-		}
-
 		public Vector3 InverseTransformPoint(Vector3 point)
 		{
 			Vector3 p = parentTransform == null ? point : parentTransform.InverseTransformPoint(point);
@@ -135,26 +130,6 @@ namespace UnityEngine
 			return rotation * direction;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
-		public Vector3 TransformVector(Vector3 vector)
-		{
-			return rotation * Vector3.Scale(lossyScale, vector);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
-		{
-			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
 			Quaternion q = Quaternion.Euler(eulers);
@@ -169,9 +144,9 @@ namespace UnityEngine
 			Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
 		}
 
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
+		public void Rotate(Vector3 axis, float angle)
 		{
-			Quaternion q = Quaternion.AngleAxis(angle, relativeTo == Space.Self ? TransformDirection(axis) : axis);
+			Quaternion q = Quaternion.AngleAxis(angle, TransformDirection(axis));
 			rotation = q * rotation;
 		}
 
@@ -191,11 +166,6 @@ namespace UnityEngine
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Transform target, Vector3 worldUp)
-		{
-			LookAt(target.position, worldUp);
 		}
 
 		public void LookAt(Vector3 worldPosition)
@@ -270,11 +240,6 @@ namespace UnityEngine
 			get { return parentTransform?.children; }
 		}
 
-		public int GetSiblingIndex()
-		{
-			return Siblings == null ? 0 : Siblings.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if (Siblings == null)
@@ -286,19 +251,6 @@ namespace UnityEngine
 		public void SetAsFirstSibling()
 		{
 			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-				if (t == parent)
-					return true;
-			return false;
 		}
 
 		public Transform Find(string path)
@@ -325,16 +277,6 @@ namespace UnityEngine
 		{
 			get { return localPosition; }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		}
-
-		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-
-		public Rect rect
-		{
-			get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
 		}
 	}
 }

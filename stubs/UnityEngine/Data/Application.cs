@@ -1,6 +1,6 @@
 // Stand-in for Unity's Application, RuntimePlatform and SystemLanguage: platform and
-// systemLanguage come from the real machine and a test may set them; OpenURL and Quit are
-// recorded (OpenedUrls, QuitRequested) for reading; persistentDataPath is the folder the
+// systemLanguage come from the real machine and a test may set them; OpenURL is
+// recorded (OpenedUrls) for reading and Quit does nothing; persistentDataPath is the folder the
 // GAME_DATA_DIR environment variable names (default: GameData in the user's local app data).
 using System;
 using System.Collections.Generic;
@@ -52,8 +52,6 @@ namespace UnityEngine
 
 		public static List<string> OpenedUrls = new List<string>();
 
-		public static bool QuitRequested;
-
 		public static string persistentDataPath
 		{
 			get
@@ -70,7 +68,6 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
-			QuitRequested = true;
 		}
 
 		public static AsyncOperation LoadLevelAsync(string levelName)
@@ -78,14 +75,13 @@ namespace UnityEngine
 			return SceneManagement.SceneManager.LoadSceneAsync(levelName);
 		}
 
-		// Not Unity's: back to the machine's platform and language, nothing opened or quit.
+		// Not Unity's: back to the machine's platform and language, nothing opened.
 		public static void ResetForHost()
 		{
 			platform = RealPlatform();
 			systemLanguage = RealLanguage();
 			targetFrameRate = -1;
 			OpenedUrls.Clear();
-			QuitRequested = false;
 		}
 
 		private static RuntimePlatform RealPlatform()

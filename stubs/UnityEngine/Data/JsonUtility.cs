@@ -25,7 +25,7 @@ namespace UnityEngine
 			ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor
 		});
 
-		public static string ToJson(object obj, bool prettyPrint = false)
+		public static string ToJson(object obj)
 		{
 			if (obj == null)
 			{
@@ -33,8 +33,6 @@ namespace UnityEngine
 			}
 			StringWriter text = new StringWriter();
 			JsonTextWriter writer = new JsonTextWriter(text);
-			writer.Formatting = prettyPrint ? Formatting.Indented : Formatting.None;
-			writer.Indentation = 4;
 			serializer.Serialize(writer, obj);
 			return text.ToString();
 		}

@@ -15,11 +15,6 @@ namespace UnityEngine
 			this.data = data;
 		}
 
-		public byte[] bytes
-		{
-			get { return data; }
-		}
-
 		public string text
 		{
 			get { return new StreamReader(new MemoryStream(data), Encoding.UTF8).ReadToEnd(); }
@@ -28,11 +23,6 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
 		public static T Load<T>(string path) where T : Object
 		{
 			return (T)Load(path, typeof(T));

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Animator and legacy Animation: plain state, nothing moves. The Animator keeps its
-// parameters (a trigger reads as a set bool, as in Unity, until reset) and lists the triggers set.
+// Stand-in for Unity's Animator and legacy Animation: plain state, nothing moves. The Animator lists the
+// triggers set (nothing reads its parameters, so they are not kept).
 // Animation plays clips by name: a clip ends once its length (zero unless set) has passed in Time.time,
 // and clips queued with PlayQueued follow one another. Nothing plays automatically: call Play.
 using System.Collections.Generic;
@@ -8,22 +8,15 @@ namespace UnityEngine
 {
 	public sealed class Animator : Behaviour
 	{
-		Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		Dictionary<string, float> floats = new Dictionary<string, float>();
-
 		// Not Unity's: every trigger set, in order.
 		public List<string> triggers = new List<string>();
 
 		public void SetTrigger(string name)
 		{
-			bools[name] = true;
 			triggers.Add(name);
 		}
 
-		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
+		public void SetBool(string name, bool value) { }
 	}
 
 	public sealed class AnimationClip : Object
@@ -52,12 +45,6 @@ namespace UnityEngine
 
 		// The default clip, played by Play().
 		public AnimationClip clip { get; set; }
-
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			states.RemoveAll(s => s.name == newName);
-			states.Add(new AnimationState { clip = clip, name = newName });
-		}
 
 		AnimationState State(string name)
 		{

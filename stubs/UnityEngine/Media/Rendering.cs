@@ -1,5 +1,5 @@
-// Stand-in for Unity's rendering objects: plain state, nothing is drawn. Materials, textures, sprites and
-// meshes hold their values; a renderer's material is copied for that renderer on first use, as in Unity;
+// Stand-in for Unity's rendering objects: plain state, nothing is drawn. Materials and meshes hold
+// their values; a renderer's material is copied for that renderer on first use, as in Unity;
 // RenderSettings holds the scene's skybox and ambient light; GUI draws nothing.
 namespace UnityEngine
 {
@@ -32,27 +32,17 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
 	}
 
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height)
 		{
-			this.width = width;
-			this.height = height;
 		}
 	}
 
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			return new Sprite { texture = texture };
-		}
 	}
 
 	public sealed class Mesh : Object

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.EventSystems: the EventSystem (current = the first enabled one still
-// alive, null when there is none; the selected object), the event data passed to handlers, and the handler
+// alive, null when there is none), the event data passed to handlers, and the handler
 // interfaces the UI uses. Nothing raycasts here: the host delivers a press to an object's handlers itself.
 using System.Collections.Generic;
 
@@ -8,7 +8,6 @@ namespace UnityEngine.EventSystems
 	public class EventSystem : MonoBehaviour
 	{
 		static List<EventSystem> systems = new List<EventSystem>();
-		GameObject selected;
 
 		public static EventSystem current
 		{
@@ -19,14 +18,8 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
-		public GameObject currentSelectedGameObject
-		{
-			get { return selected; }
-		}
-
 		public void SetSelectedGameObject(GameObject selected)
 		{
-			this.selected = selected;
 		}
 
 		void OnEnable()
@@ -42,11 +35,8 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData
 	{
-		readonly EventSystem eventSystem;
-
 		public BaseEventData(EventSystem eventSystem)
 		{
-			this.eventSystem = eventSystem;
 		}
 	}
 
@@ -74,10 +64,5 @@ namespace UnityEngine.EventSystems
 	public interface IPointerClickHandler : IEventSystemHandler
 	{
 		void OnPointerClick(PointerEventData eventData);
-	}
-
-	public interface ISubmitHandler : IEventSystemHandler
-	{
-		void OnSubmit(BaseEventData eventData);
 	}
 }

@@ -31,19 +31,6 @@ namespace UnityEngine.UI
 			get { return graphicMaterial; }
 			set { graphicMaterial = value; }
 		}
-
-		// Whether a pointer at sp reaches this graphic: a CanvasGroup above it with blocksRaycasts off
-		// lets the pointer through (Unity asks every raycast filter up the hierarchy the same way).
-		public virtual bool Raycast(Vector2 sp, Camera eventCamera)
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				CanvasGroup group = t.GetComponent<CanvasGroup>();
-				if (group != null && group.enabled && !group.blocksRaycasts)
-					return false;
-			}
-			return true;
-		}
 	}
 
 	public class Text : Graphic

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent / UnityEvent<T0> with
-// runtime listeners. Invoke runs the listeners registered when it starts, so a listener may add or
-// remove listeners safely. Runtime listeners are not serialized, so a clone starts with none, as in Unity.
+// runtime listeners. Invoke runs the listeners registered when it starts, so a listener may add
+// listeners safely. Runtime listeners are not serialized, so a clone starts with none, as in Unity.
 using System;
 using System.Collections.Generic;
 
@@ -21,12 +21,6 @@ namespace UnityEngine.Events
 			calls.Add(call);
 		}
 
-		internal void Remove(Delegate call)
-		{
-			if (calls != null)
-				calls.Remove(call);
-		}
-
 		public void RemoveAllListeners()
 		{
 			calls = null;
@@ -42,7 +36,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { Add(call); }
-		public void RemoveListener(UnityAction call) { Remove(call); }
 
 		public void Invoke()
 		{
@@ -55,7 +48,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 
 		public void Invoke(T0 arg0)
 		{

@@ -42,7 +42,7 @@ public static class Program
 		Press("StartButton");
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
 		Slider zoom = Find("ZoomSlider").GetComponent<Slider>();
-		Tutorial("TutorialLookAround", () => { Drag(500f, 0f); Drag(500f, 0f); Drag(500f, 0f); });
+		Tutorial("TutorialLookAround", () => { Finger.Drag(500f, 0f); Finger.Drag(500f, 0f); Finger.Drag(500f, 0f); });
 		Tutorial("TutorialZoom", () => zoom.value = zoom.maxValue);
 		Tutorial("TutorialHoldBreath", () => Press("HoldBreathButton"));
 		GameObject target = GameObject.Find("Target");
@@ -50,7 +50,7 @@ public static class Program
 		{
 			zoom.value = zoom.minValue;
 			EngineHost.Step();
-			AimAt(player, target.transform.Find("Head").position);
+			Finger.AimAt(player, target.transform.Find("Head").position);
 			zoom.value = zoom.maxValue;
 			Press("HoldBreathButton");
 			EngineHost.Step(15);
@@ -86,32 +86,6 @@ public static class Program
 			Print("Reward", panel.GetComponentsInChildren<Text>());
 			Press(panel.name + "/Close");
 		}
-	}
-
-	// A finger drag across the left of the screen.
-	static void Drag(float dx, float dy)
-	{
-		var from = new Vector2(400f, 300f);
-		EngineHost.SetTouches(new Touch { fingerId = 1, position = from, phase = TouchPhase.Began });
-		EngineHost.Step();
-		EngineHost.SetTouches(new Touch { fingerId = 1, position = from + new Vector2(dx, dy), phase = TouchPhase.Moved });
-		EngineHost.Step(2);
-	}
-
-	// The drag that brings the unzoomed view onto a point, as a player's eye judges it.
-	static void AimAt(GameObject player, Vector3 point)
-	{
-		Transform cam = Camera.main.transform;
-		Vector3 to = point - cam.position;
-		float yaw = Turn(player.transform.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
-		float pitch = Turn(cam.eulerAngles.x, -Mathf.Atan2(to.y, new Vector2(to.x, to.z).magnitude) * Mathf.Rad2Deg);
-		float sens = player.GetComponent<myFPSInputController>().TouchSensMult;
-		Drag(yaw / sens, -pitch / sens);
-	}
-
-	static float Turn(float from, float to)
-	{
-		return ((to - from) % 360f + 540f) % 360f - 180f;
 	}
 
 	// An object of the active scene by name or path, shown or hidden.

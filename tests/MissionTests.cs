@@ -48,31 +48,14 @@ public class MissionTests : GameTest
 		return Find(name).GetComponent<Text>().text;
 	}
 
-	// A finger drags across the left of the screen by (dx, dy) pixels.
 	static void Drag(float dx, float dy)
 	{
-		var from = new Vector2(400f, 300f);
-		EngineHost.SetTouches(new Touch { fingerId = 1, position = from, phase = TouchPhase.Began });
-		EngineHost.Step();
-		EngineHost.SetTouches(new Touch { fingerId = 1, position = from + new Vector2(dx, dy), phase = TouchPhase.Moved });
-		EngineHost.Step();
-		EngineHost.Step();
+		Finger.Drag(dx, dy);
 	}
 
-	// Drags the unzoomed view onto a point.
 	void AimAt(Vector3 point)
 	{
-		Transform cam = Camera.main.transform;
-		Vector3 to = point - cam.position;
-		float yaw = Turn(player.transform.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
-		float pitch = Turn(cam.eulerAngles.x, -Mathf.Atan2(to.y, new Vector2(to.x, to.z).magnitude) * Mathf.Rad2Deg);
-		float sens = player.GetComponent<myFPSInputController>().TouchSensMult;
-		Drag(yaw / sens, -pitch / sens);
-	}
-
-	static float Turn(float from, float to)
-	{
-		return ((to - from) % 360f + 540f) % 360f - 180f;
+		Finger.AimAt(player, point);
 	}
 
 	void Shoot()

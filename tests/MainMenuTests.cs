@@ -231,6 +231,12 @@ public class MainMenuTests : GameTest
 		Assert.Equal("8/10", TextOf("EnergyBar/energyText"));
 		EngineHost.Step(60, 1f);
 		Assert.Equal("13:59", TextOf("EnergyBar/waitingTimeText"));
+		// Half an hour away from the app: back in it, the points recovered meanwhile show.
+		EngineHost.ApplicationPause(true);
+		Data.GetLocalSavedData().lastEnergyPointRecoveredTime -= TimeSpan.FromMinutes(30);
+		EngineHost.ApplicationPause(false);
+		EngineHost.Step();
+		Assert.Equal(new[] { "10/10", "FULL" }, new[] { TextOf("EnergyBar/energyText"), TextOf("EnergyBar/waitingTimeText") });
 	}
 
 	[Fact]

@@ -131,28 +131,25 @@ public class SFX : MonoBehaviour
 
 	public IEnumerator FadeToPitch(AudioSource source, float duration, float targetPitch)
 	{
-		float startPitch = source.pitch;
-		float time = 0f;
-		while (time < duration)
-		{
-			yield return null;
-			time += Time.unscaledDeltaTime;
-			source.pitch = Mathf.Lerp(startPitch, targetPitch, time / duration);
-		}
-		source.pitch = targetPitch;
+		return Fade(source.pitch, targetPitch, duration, value => source.pitch = value);
 	}
 
 	IEnumerator FadeVolume(AudioSource source, float duration, float targetVolume)
 	{
-		float startVolume = source.volume;
+		return Fade(source.volume, targetVolume, duration, value => source.volume = value);
+	}
+
+	// From one value to another over duration seconds of real time, one step a frame.
+	static IEnumerator Fade(float from, float to, float duration, System.Action<float> set)
+	{
 		float time = 0f;
 		while (time < duration)
 		{
 			yield return null;
 			time += Time.unscaledDeltaTime;
-			source.volume = Mathf.Lerp(startVolume, targetVolume, time / duration);
+			set(Mathf.Lerp(from, to, time / duration));
 		}
-		source.volume = targetVolume;
+		set(to);
 	}
 
 	static AudioClip ClipAt(AudioClip[] clips, int index)

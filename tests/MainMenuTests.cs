@@ -15,8 +15,6 @@ public class MainMenuTests : GameTest
 
 	public MainMenuTests()
 	{
-		// What a fresh start of the app holds in the game's statics.
-		LevelInfo.ActiveWorldNum = LevelInfo.ActiveLevelNum = LevelInfo.ActiveTopSecretLevelNum = -1;
 		SceneManager.sceneLoaded += (scene, mode) =>
 		{
 			loaded.Add(scene.name);

@@ -9,8 +9,7 @@ public class MultiplayerTests : GameTest
 {
 	public MultiplayerTests()
 	{
-		// A fresh app start, connected before the level loads (nothing in the game connects).
-		MultiplayerInterface.multiplayerState = MultiplayerInterface.MultiplayerState.FirstGame;
+		// Connected before the level loads (nothing in the game connects).
 		PhotonNetwork.ConnectForHost();
 		SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == MultiplayerScene.Name) MultiplayerScene.Build(); };
 		SceneManager.LoadScene(MultiplayerScene.Name);

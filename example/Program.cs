@@ -68,7 +68,6 @@ public static class Program
 	static void Tutorial(string panel, Action doIt)
 	{
 		Expect(EngineHost.StepUntil(() => Find(panel).activeSelf, 5f), panel + " shows");
-		Print("Tutorial " + panel, Find(panel).GetComponentsInChildren<Text>());
 		Press(panel + "/TryItButton");
 		doIt();
 		Expect(EngineHost.StepUntil(() => Find("NiceJobPanel").activeSelf, 5f), panel + " is done");

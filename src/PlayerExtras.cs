@@ -7,11 +7,6 @@ public class PlayerExtras : MonoBehaviour
 {
 	private int enemiesKilled;
 
-	public int EnemiesKilled
-	{
-		get { return enemiesKilled; }
-	}
-
 	public void EnemyKilled()
 	{
 		enemiesKilled++;

@@ -170,10 +170,10 @@ public class IntroAndSoundTests : GameTest
 	{
 		LoadWeather(Atmosphere.Weather.Raining);
 		Transform rain = GameObject.Find("RainPrefab(Clone)").transform;
-		GameObject.FindWithTag("Player").transform.position = new Vector3(10f, 2f, 0f);
+		GameObject.FindGameObjectWithTag("Player").transform.position = new Vector3(10f, 2f, 0f);
 		EngineHost.Step();
 		Assert.True(rain.position == new Vector3(10f, 10f, 0f));
-		Camera cinematic = GameObject.FindWithTag("CinematicCamera").GetComponent<Camera>();
+		Camera cinematic = GameObject.FindGameObjectWithTag("CinematicCamera").GetComponent<Camera>();
 		cinematic.transform.position = new Vector3(0f, 5f, 50f);
 		cinematic.enabled = true;
 		EngineHost.Step();

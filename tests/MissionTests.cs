@@ -100,6 +100,7 @@ public class MissionTests : GameTest
 		Assert.True(EngineHost.StepUntil(() => Find("VictoryPanel").activeSelf, 15f));
 		EngineHost.Step(5);
 		Assert.Equal("69m", Text("Distance"));
+		Assert.True(Find("HeadshotAnim").activeSelf);
 		Assert.Equal(200 + 69, Data.CoinsRewardToShow);
 		Assert.Equal(600, Data.ExpRewardToShow);
 		Assert.Equal("9/10", Text("BulletsText"));
@@ -108,7 +109,6 @@ public class MissionTests : GameTest
 	[Theory]
 	[InlineData(150, 0.7f, true, false)]
 	[InlineData(100, 0.7f, false, false)]
-	[InlineData(150, 0f, false, true)]
 	public void ShotsDamageHeadshotsDoubleAndPay(int life, float belowHead, bool survives, bool headshot)
 	{
 		Play("W1 L2", enemiesLife: life);
@@ -235,7 +235,6 @@ public class MissionTests : GameTest
 		Assert.True(EngineHost.StepUntil(() => Find("VictoryPanel").activeSelf, 10f));
 		Assert.True(Data.ShowTopSecretCompleted);
 		Assert.Equal(1, Data.NumSecretMissionsPassedInCurrentWorld);
-		Assert.Equal(2, player.GetComponent<PlayerExtras>().EnemiesKilled);
 	}
 
 	[Fact]

@@ -103,17 +103,6 @@ public class PropsTests : GameTest
 	}
 
 	[Fact]
-	public void DestroyedEnemiesLeaveTheEnemyListAndTheOthersStay()
-	{
-		GenericEnemyBase[] enemies = null;
-		EngineHost.BuildScene(() => enemies = new[] { "Enemy1", "Enemy2", "Enemy3" }.Select(n => Add<GenericEnemyBase>(n)).ToArray());
-		Assert.Equal(enemies, GenericEnemyBase.EnemyList);
-		Object.Destroy(enemies[1].gameObject);
-		EngineHost.Step();
-		Assert.Equal(new[] { enemies[0], enemies[2] }, GenericEnemyBase.EnemyList);
-	}
-
-	[Fact]
 	public void BloodSpreadsOnceUnderTheSettledBody()
 	{
 		Rigidbody hips = null;

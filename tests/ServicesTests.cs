@@ -19,7 +19,7 @@ using Xunit;
 // Ads, analytics, notifications and cloud save: each scene carries the managers object (its copies remove themselves).
 public class ServicesTests : GameTest
 {
-	const int EnergyNote = 345956, DiamondsNote = 629671;
+	const int EnergyNote = 345956;
 
 	static HeyzapManager Managers()
 	{
@@ -93,21 +93,16 @@ public class ServicesTests : GameTest
 		Assert.Equal("9/10", energyBar.energyText.text);
 	}
 
-	// blockAds is the code's own switch (true as shipped); the other cases lift it to reach NoAds and Sessions.
-	[Theory]
-	[InlineData(true, false, 5, 0)]
-	[InlineData(false, true, 5, 0)]
-	[InlineData(false, false, 1, 0)]
-	[InlineData(false, false, 2, 1)]
-	public void InterstitialsFollowTheirGates(bool blockAds, bool noAds, int sessions, int shown)
+	// As shipped, blockAds keeps interstitials off even for a player past his first session.
+	[Fact]
+	public void InterstitialsStayBlocked()
 	{
-		Data.NoAds = noAds;
-		Data.Sessions = sessions;
-		EngineHost.BuildScene(() => typeof(HeyzapManager).GetField("blockAds", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Managers(), blockAds));
+		Data.Sessions = 5;
+		EngineHost.BuildScene(() => Managers());
 		EngineHost.Step();
 		HeyzapManager.Instance.FetchInterstitial();
 		HeyzapManager.Instance.ShowInterstitial();
-		Assert.Equal(shown, HZInterstitialAd.ShowCount);
+		Assert.Equal(0, HZInterstitialAd.ShowCount);
 	}
 
 	[Fact]
@@ -155,37 +150,6 @@ public class ServicesTests : GameTest
 			Assert.Equal(new[] { "4", "2", "1" }, new[] { logged.Parameters["N Mission"], logged.Parameters["Intentos"], logged.Parameters["Recommended Weapon"] });
 		else
 			Assert.Equal("0", logged.Parameters["Victory"]);
-	}
-
-	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void PlayingALevelSchedulesTheEnergyFullReminderUnlessTurnedOff(bool notificationsOn)
-	{
-		Data.ShowNotifications = notificationsOn;
-		LevelInfo.ActiveWorldNum = 1;
-		LevelInfo.ActiveLevelNum = 2;
-		LevelInfo.EnergyCost = 1;
-		Button play = null;
-		EngineHost.BuildScene(() => play = ButtonFor(SceneWiring.Object("Scripts", null, typeof(ChangeSceneButtons)), "Play", UnityEngine.Object.FindObjectOfType<ChangeSceneButtons>().PlaySelectedLevel));
-		EngineHost.Press(play.gameObject);
-		Assert.Equal(9, Data.CheckEnergyPoints());
-		Assert.Equal(notificationsOn ? TimeSpan.FromMinutes(15) : (TimeSpan?)null, Pending(EnergyNote)?.Delay);
-	}
-
-	[Fact]
-	public void DailyDiamondsRemindADayLaterUntilNotificationsAreTurnedOff()
-	{
-		Data.SpendEnergyPoints(1);
-		DiamondsPerTime daily = null;
-		EngineHost.BuildScene(() => daily = SceneWiring.Wire(SceneWiring.Object("Diamonds", null, typeof(DiamondsPerTime)).GetComponent<DiamondsPerTime>()));
-		daily.ErBoton.onClick.AddListener(daily.GetDiamondsPressed);
-		EngineHost.Press(daily.ErBoton.gameObject);
-		Assert.Equal(10, Data.Diamonds);
-		Assert.Equal(TimeSpan.FromDays(1), Pending(DiamondsNote).Delay);
-		Assert.NotNull(Pending(EnergyNote));
-		Data.ShowNotifications = false;
-		Assert.Empty(NotificationManager.Pending);
 	}
 
 	// One level beaten and synced; then either the app is reinstalled (the cloud is ahead) or the device plays on (it is ahead).

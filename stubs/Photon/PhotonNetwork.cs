@@ -21,7 +21,6 @@ public static class PhotonNetwork
 	static PhotonPlayer opponent;
 	static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
-	public static IPunPrefabPool PrefabPool;
 	public static readonly List<SentRpc> SentRpcs = new List<SentRpc>();
 
 	public static bool connected { get; private set; }
@@ -68,8 +67,7 @@ public static class PhotonNetwork
 
 	static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, PhotonPlayer owner)
 	{
-		GameObject instance = PrefabPool != null ? PrefabPool.Instantiate(prefabName, position, rotation)
-			: Object.Instantiate(prefabs[prefabName], position, rotation) as GameObject;
+		GameObject instance = Object.Instantiate(prefabs[prefabName], position, rotation) as GameObject;
 		foreach (PhotonView view in instance.GetComponentsInChildren<PhotonView>(true))
 			view.owner = owner;
 		return instance;
@@ -92,7 +90,7 @@ public static class PhotonNetwork
 		connected = true;
 	}
 
-	// PhotonNetwork.Instantiate clones this prefab by its name when no PrefabPool is set.
+	// PhotonNetwork.Instantiate clones this prefab by its name.
 	public static void RegisterPrefabForHost(GameObject prefab)
 	{
 		prefabs[prefab.name] = prefab;
@@ -158,7 +156,6 @@ public static class PhotonNetwork
 		connected = false;
 		room = null;
 		opponent = null;
-		PrefabPool = null;
 		prefabs.Clear();
 		SentRpcs.Clear();
 	}

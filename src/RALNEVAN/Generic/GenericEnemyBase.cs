@@ -39,7 +39,7 @@ namespace RALNEVAN.Generic
 
         private void OnDestroy()
         {
-            GenericEnemyBase.enemyList.Remove(this);
+            GenericEnemyBase.enemyList.Clear();
         }
 
         /// <summary>

@@ -13,7 +13,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
 
 		public static Camera main
 		{
@@ -33,17 +32,6 @@ namespace UnityEngine
 		{
 			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3((vx * 2f - 1f) * tan * aspect, (vy * 2f - 1f) * tan, 1f);
-		}
-
-		public Ray ViewportPointToRay(Vector3 position)
-		{
-			Vector3 dir = transform.rotation * ViewDirection(position.x, position.y);
-			return new Ray(transform.position + dir * nearClipPlane, dir);
-		}
-
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			return ViewportPointToRay(ScreenToViewportPoint(position));
 		}
 
 		public Vector3 ViewportToWorldPoint(Vector3 position)

@@ -10,6 +10,18 @@ public class CoinsAndDoubleReward : MonoBehaviour
 {
 	public Text CoinsRewardText;
 
+	public void AdVideoButton()
+	{
+		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			HeyzapManager.Instance.ShowRewardedVideo(HeyzapManager.RewardedVideoReward.DoubleCoinsReward);
+		}
+		else
+		{
+			AdVideoWatched();
+		}
+	}
+
 	public void AdVideoWatched()
 	{
 		if (Data.CoinsAlreadyDoubled)

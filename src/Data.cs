@@ -253,6 +253,7 @@ public static class Data
 		{
 			// Stores the SystemLanguage enum name as the initial language.
 			myData.language = Application.systemLanguage.ToString();
+			myData.appVersion = Application.version;
 			SaveData();
 		}
 	}

@@ -3,7 +3,7 @@ using SavedGames;
 
 /// <summary>
 /// Keeps a copy of the saved data in the player's cloud saved game. The first instance signs the
-/// player in and survives scene loads; later copies destroy themselves. Both copies are compared by
+/// player in, syncs once and survives scene loads; later copies destroy themselves. Both copies are compared by
 /// Data.TotalNumLevelsCompleted: the one further along wins and the other side is rewritten.
 /// </summary>
 public class SavedGamesManager : MonoBehaviour
@@ -24,6 +24,7 @@ public class SavedGamesManager : MonoBehaviour
 			_instance = this;
 			DontDestroyOnLoad(gameObject);
 			CloudSavedGames.SignIn();
+			LoadDataAndSaveIfNecessary();
 		}
 		else
 		{

@@ -173,4 +173,15 @@ public class DataTests : GameTest
 		Assert.Equal(today, Data.WhichSpecialOfferDayIsToday());
 		Assert.Equal(today, Data.WhichSpecialOfferDayIsToday());
 	}
+
+	[Fact]
+	public void NeverRateUsHoldsAfterANewStartTheNextDay()
+	{
+		Data.WhichSpecialOfferDayIsToday();
+		Data.FirstRateUsShown = true;
+		Data.DoNotShowRateUsAgain();
+		EditSave(d => d.lastDateOfConection = GlobalDateTime.GetLocalDateTime().AddDays(-1));
+		Data.WhichSpecialOfferDayIsToday();
+		Assert.False(Data.ShowRateUsDaily);
+	}
 }

@@ -264,4 +264,54 @@ public class MainMenuTests : GameTest
 		EngineHost.Step();
 		Assert.True(Shown("QuitScreen"));
 	}
+
+	// Back from world 1's last mission: the farm hint, world 1's farm and, once the rewards are closed, top secret 1.
+	[Theory]
+	[InlineData(21, true)]
+	[InlineData(20, false)]
+	public void FinishingWorld1ShowsTheFarmTutorialThenTheTopSecretMission(int unlocked, bool done)
+	{
+		Data.CoinsRewardToShow = 200;
+		Open(unlocked);
+		Assert.Equal(new[] { done, done, false }, new[] { Shown("FarmMissionHint"), Shown("World 1/Map/Farm"), Shown("World 1/Map/Secret 1") });
+		CollectRewards();
+		Assert.Equal(done, Shown("World 1/Map/Secret 1"));
+		Restart();
+		Open();
+		Assert.Equal(new[] { false, done, done }, new[] { Shown("FarmMissionHint"), Shown("World 1/Map/Farm"), Shown("World 1/Map/Secret 1") });
+	}
+
+	[Fact]
+	public void TheCoinsVideoDoublesTheRewardOnce()
+	{
+		Application.platform = RuntimePlatform.Android;
+		Data.CoinsRewardToShow = 300;
+		Open();
+		Assert.True(EngineHost.StepUntil(() => Shown("CoinsRewardPanel"), 2f));
+		for (int i = 0; i < 2; i++)
+		{
+			Press("CoinsRewardPanel/DoubleReward");
+			EngineHost.Step(3);
+		}
+		Assert.Equal("+600", TextOf("CoinsRewardPanel/Text"));
+		CollectRewards();
+		Restart();
+		Assert.Equal(600, Data.Coins);
+	}
+
+	[Fact]
+	public void OptionsTurnMusicEffectsAndNotificationsOffForGood()
+	{
+		Open(2);
+		Press("OptionsButton");
+		foreach (string option in new[] { "Music", "Effects", "Notifications" })
+			Press("OptionsPanel/" + option);
+		Assert.False(Find("Music").GetComponent<AudioSource>().isPlaying);
+		Restart();
+		Open();
+		Assert.False(Find("Music").GetComponent<AudioSource>().isPlaying || Data.FxOn);
+		Press("StartMission");
+		Assert.Equal(9, Data.CheckEnergyPoints());
+		Assert.Empty(NotificationManager.Pending);
+	}
 }

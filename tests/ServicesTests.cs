@@ -105,25 +105,6 @@ public class ServicesTests : GameTest
 		Assert.Equal(0, HZInterstitialAd.ShowCount);
 	}
 
-	[Fact]
-	public void DoubleCoinsVideoDoublesThePendingRewardOnce()
-	{
-		Data.CoinsRewardToShow = 300;
-		CoinsAndDoubleReward panel = null;
-		EngineHost.BuildScene(() =>
-		{
-			Managers();
-			panel = SceneWiring.Wire(SceneWiring.Object("CoinsRewardPanel", null, typeof(CoinsAndDoubleReward)).GetComponent<CoinsAndDoubleReward>());
-		});
-		for (int i = 0; i < 2; i++)
-		{
-			HeyzapManager.Instance.ShowRewardedVideo(HeyzapManager.RewardedVideoReward.DoubleCoinsReward);
-			EngineHost.Step(3);
-		}
-		Assert.Equal(600, Data.CoinsRewardToShow);
-		Assert.Equal("+600", panel.CoinsRewardText.text);
-	}
-
 	// The menu starts the mission; its scene, with its own copies of the managers, reports the result.
 	[Theory]
 	[InlineData(WorldsManager.MissionType.Normal, "Normal Mission Tracking")]
@@ -182,6 +163,21 @@ public class ServicesTests : GameTest
 		Assert.Equal(Data.TotalNumLevelsCompleted(), Data.TotalNumLevelsCompleted(cloud));
 		Assert.Equal(cloudAhead ? 700 : 50, Data.Coins);
 		Assert.Equal(Data.Coins, cloud.coins);
+	}
+
+	[Fact]
+	public void ANewInstallSignsInToTheCloudCopyFurtherAlong()
+	{
+		LevelInfo.ActiveWorldNum = 1;
+		LevelInfo.ActiveLevelNum = 1;
+		Data.CheckUnlockNewLevel();
+		Data.Coins = 700;
+		CloudSavedGames.Write(JsonUtility.ToJson(Data.GetLocalSavedData()));
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.Save();
+		Restart();
+		EngineHost.BuildScene(() => Managers());
+		Assert.Equal((2, 700), (Data.GetNumUnlockedLevelsInWorld(1), Data.Coins));
 	}
 
 	[Fact]

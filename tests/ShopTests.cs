@@ -207,7 +207,7 @@ public class ShopTests : GameTest
 		Assert.Equal(coins > 0, Data.GetWeaponSaveData(WeaponsDatabase.WeaponId.Assault08).Purchased);
 		Assert.Equal(coins == 0, Shop.AllWeapons[WeaponsDatabase.WeaponId.Assault08].transform.Find("StatusIcon").gameObject.activeSelf);
 		Assert.Equal(paid ? 1 : 0, MonoSingleton<Flurry>.Instance.Events.Count(e => e.Name == "Shop IAP Purchase"));
-		Assert.Equal(diamonds > 0, SavedGames.CloudSavedGames.Read() != null);
+		Assert.Equal(diamonds, JsonUtility.FromJson<Data.JsonData>(SavedGames.CloudSavedGames.Read()).diamonds);
 	}
 
 	static void OfferDayWas(int yesterday)

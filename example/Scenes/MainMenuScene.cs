@@ -8,15 +8,21 @@ using UnityEngine.UI;
 // armory (shop), the energy, level and free diamonds bars, the popups, and the object tagged "Scripts" that holds
 // the menu's managers. Buttons get the calls the scene's inspector gives them (persistent onClick listeners).
 // The armory (ShopScene) and the money shop (MoneyShopScene) are the menu's too: the "Shop" and "MoneyShop" scenes.
-// The canvas comes before "Scripts" so the weapon buttons choose the active weapon before WorldsManager wakes.
+// The canvas comes before "Scripts" so the weapon buttons choose the active weapon before WorldsManager wakes, and the
+// map's canvas after it, so the farm buttons read the farm tutorial that UITutorialsPack marks as it wakes.
 public static class MainMenuScene
 {
 	public static void Build()
 	{
-		foreach (Type t in new[] { typeof(HeyzapManager), typeof(FlurryManager), typeof(SavedGamesManager) })
+		SceneWiring.Wire(new GameObject("HeyzapManager").AddComponent<HeyzapManager>()).CanvasBlocker.SetActive(false);
+		foreach (Type t in new[] { typeof(FlurryManager), typeof(SavedGamesManager) })
 			SceneWiring.Wire((MonoBehaviour)new GameObject(t.Name).AddComponent(t));
 		new GameObject("EventSystem", typeof(EventSystem));
 		new GameObject("Ambient", typeof(AudioSource)).tag = "Ambient";
+		AudioSource music = new GameObject("Music", typeof(AudioSource), typeof(MusicSource)).GetComponent<AudioSource>();
+		music.clip = AudioClip.Create("MenuMusic", 0, 1, 44100, false);
+		music.loop = true;
+		music.Play();
 		Transform canvas = new GameObject("Canvas", typeof(Canvas)).transform;
 		GameObject scripts = new GameObject("Scripts", typeof(AudioSource), typeof(WorldsManager), typeof(ChangeSceneButtons), typeof(UITutorialsPack), typeof(BackButtonManager));
 		scripts.tag = "Scripts";
@@ -61,8 +67,10 @@ public static class MainMenuScene
 		wm.WarningTopSecretMissionAvailable = Panel(popups, "WarningTopSecretMissionAvailable");
 		wm.WarningNewWorldAvailable = Panel(popups, "WarningNewWorldAvailable");
 		wm.WarningNewWorldAvailableText = Label("Text", wm.WarningNewWorldAvailable.transform);
-		wm.CoinsRewardPanel = Panel(popups, "CoinsRewardPanel", typeof(RewardsAnimation));
-		wm.CoinsRewardText = wm.CoinsRewardPanel.GetComponent<RewardsAnimation>().RewardText = Label("Text", wm.CoinsRewardPanel.transform);
+		wm.CoinsRewardPanel = Panel(popups, "CoinsRewardPanel", typeof(RewardsAnimation), typeof(CoinsAndDoubleReward));
+		var doubleReward = wm.CoinsRewardPanel.GetComponent<CoinsAndDoubleReward>();
+		wm.CoinsRewardText = wm.CoinsRewardPanel.GetComponent<RewardsAnimation>().RewardText = doubleReward.CoinsRewardText = Label("Text", wm.CoinsRewardPanel.transform);
+		Btn("DoubleReward", wm.CoinsRewardPanel.transform, doubleReward.AdVideoButton);
 		wm.ExpRewardPanel = Panel(popups, "ExpRewardPanel");
 		wm.ExpRewardText = Label("Text", wm.ExpRewardPanel.transform);
 		wm.LevelUpRewardPanel = Panel(popups, "LevelUpRewardPanel", typeof(RewardsAnimation), typeof(RewardsAnimation));
@@ -75,6 +83,13 @@ public static class MainMenuScene
 		GameObject waiting = Panel(popups, "WaitingWarningNewUI");
 		Btn("WatchAd", waiting.transform, () => waiting.SetActive(false)).onClick.AddListener(wm.WatchAdWatchedToPlaySpecialLevel);
 		PopUp farmWait = Popup("FarmWaitingPopUp", canvas);
+		var options = scripts.GetComponent<OptionsMenu>();
+		GameObject optionsPanel = Panel(popups, "OptionsPanel");
+		Btn("Music", optionsPanel.transform, options.MusicButton);
+		Btn("Effects", optionsPanel.transform, options.FxButton);
+		Btn("Notifications", optionsPanel.transform, options.NotificationsButton);
+		Btn("OptionsButton", canvas, () => popups.gameObject.SetActive(true)).onClick.AddListener(() => optionsPanel.SetActive(true));
+		scripts.GetComponent<UITutorialsPack>().FarmMissionHint = Hidden("FarmMissionHint", canvas);
 
 		// The mission panel: level and world steps, start, and the window of the top secret missions.
 		wm.SelectWorldAndLevelButtons = new[] { Btn("PreviousLevel", canvas, wm.PreviousLevelButton).gameObject, Btn("NextLevel", canvas, wm.NextLevelButton).gameObject,
@@ -100,7 +115,7 @@ public static class MainMenuScene
 		wm.SpecialMissionsWindowButton = Btn("SpecialMissionsWindowButton", secretWindow, null);
 
 		// The world pages side by side: child 0 the backdrop, child 1 the level map, child 2 the lock.
-		var scroll = SceneWiring.Object("MapScroll", canvas, typeof(ScrollSnapRect)).GetComponent<ScrollSnapRect>();
+		var scroll = SceneWiring.Object("MapScroll", new GameObject("MapCanvas", typeof(Canvas)).transform, typeof(ScrollSnapRect)).GetComponent<ScrollSnapRect>();
 		wm.mapScroll = scroll;
 		scroll.Content = SceneWiring.Object("Content", scroll.transform, typeof(RectTransform)).GetComponent<RectTransform>();
 		wm.WorldsNewUI = new GameObject[Data.GetTotalNumOfWorlds()];

@@ -287,6 +287,7 @@ public class MainMenuTests : GameTest
 		Application.platform = RuntimePlatform.Android;
 		Data.CoinsRewardToShow = 300;
 		Open();
+		Assert.False(Shown("HeyzapManager/CanvasBlocker"));
 		Assert.True(EngineHost.StepUntil(() => Shown("CoinsRewardPanel"), 2f));
 		for (int i = 0; i < 2; i++)
 		{

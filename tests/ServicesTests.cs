@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -187,32 +186,38 @@ public class ServicesTests : GameTest
 	[Fact]
 	public void ClockTestPrintsWhatTheTimeServiceAnswers()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		string address = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-		probe.Stop();
-		using HttpListener server = new HttpListener();
-		server.Prefixes.Add(address);
-		server.Start();
+		// A proxy on this machine (HTTP_PROXY) answers the request for the time service's address.
+		TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
+		proxy.Start();
+		string asked = null;
 		Task.Run(() =>
 		{
-			HttpListenerContext context = server.GetContext();
-			byte[] body = Encoding.UTF8.GetBytes("<dateTime>2020-02-02T10:00:00Z</dateTime>");
-			context.Response.OutputStream.Write(body, 0, body.Length);
-			context.Response.Close();
+			using TcpClient client = proxy.AcceptTcpClient();
+			StreamReader request = new StreamReader(client.GetStream());
+			asked = request.ReadLine();
+			while (!string.IsNullOrEmpty(request.ReadLine()))
+			{
+			}
+			byte[] answer = Encoding.UTF8.GetBytes("HTTP/1.1 200 OK\r\nConnection: close\r\n\r\n<dateTime>2020-02-02T10:00:00Z</dateTime>");
+			client.GetStream().Write(answer, 0, answer.Length);
 		});
+		string proxySetting = Environment.GetEnvironmentVariable("HTTP_PROXY");
+		Environment.SetEnvironmentVariable("HTTP_PROXY", "http://" + proxy.LocalEndpoint);
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;
 		Console.SetOut(log);
 		try
 		{
-			EngineHost.BuildScene(() => typeof(PruebasReloj).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(new GameObject("Clock").AddComponent<PruebasReloj>(), address));
+			EngineHost.BuildScene(() => new GameObject("Clock").AddComponent<PruebasReloj>());
 			Assert.True(EngineHost.StepUntil(() => { Thread.Sleep(5); return log.ToString().Contains("3"); }, 60));
 		}
 		finally
 		{
 			Console.SetOut(console);
+			Environment.SetEnvironmentVariable("HTTP_PROXY", proxySetting);
+			proxy.Stop();
 		}
+		Assert.Equal("GET http://www.nanonull.com/TimeService/TimeService.asmx/getUTCTime HTTP/1.1", asked);
 		Assert.Equal(new[] { "1", "2", "<dateTime>2020-02-02T10:00:00Z</dateTime>", "3" }, log.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries));
 	}
 

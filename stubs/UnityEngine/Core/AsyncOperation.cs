@@ -1,6 +1,9 @@
 // Stand-in for Unity's AsyncOperation (a scene loading in the background) and the legacy WWW download,
-// which makes a real HTTP request (the usual proxy settings apply).
+// which makes a real HTTP request through the proxy that the environment variable HTTP_PROXY names, read at
+// each request (HTTP_PROXY=http://127.0.0.1:8080 sends it to a server on this machine); unset, the usual
+// proxy settings apply.
 using System;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -23,7 +26,6 @@ namespace UnityEngine
 
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task<byte[]> request;
 
 		public WWW(string url)
@@ -33,6 +35,8 @@ namespace UnityEngine
 
 		async Task<byte[]> Fetch(string address)
 		{
+			string proxy = Environment.GetEnvironmentVariable("HTTP_PROXY");
+			using HttpClient client = new HttpClient(new HttpClientHandler { Proxy = proxy == null ? null : new WebProxy(proxy) }) { Timeout = TimeSpan.FromSeconds(30) };
 			try
 			{
 				return await client.GetByteArrayAsync(address).ConfigureAwait(false);

@@ -5,16 +5,18 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // The start: plays Unity's part for the game's scripts on the stand-in engine. It loads the splash scene, builds each
-// scene the game loads, and presses what a player presses: world 1 mission 1 on the map, the first mission's tutorial,
-// aim, zoom, hold breath and shoot until the mission is won, next, and the rewards on the map. It prints what the game's
-// own Texts show, and at the end what the save holds.
+// scene the game loads, and presses what a player presses: the intro's guided shot and title, world 1 mission 1 on the
+// map, the first mission's tutorial, aim, zoom, hold breath and shoot until the mission is won, next, and the rewards on
+// the map. It prints what the game's own Texts show, and at the end what the save holds.
 public static class Program
 {
 	public static int Main()
 	{
 		Scenes.BuildOnLoad();
 		SceneManager.LoadScene("Splash");
-		Expect(EngineHost.StepUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10f), "the splash opens the main menu");
+		Expect(EngineHost.StepUntil(() => SceneManager.GetActiveScene().name == "Intro", 10f), "the splash opens the intro");
+		WatchIntro();
+		Expect(EngineHost.StepUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10f), "the intro's title opens the main menu");
 		EngineHost.Step(2);
 
 		WorldsManager map = GameObject.FindGameObjectWithTag("Scripts").GetComponent<WorldsManager>();
@@ -62,6 +64,28 @@ public static class Program
 		Expect(Find("VictoryPanel").activeSelf, "the mission is won");
 		EngineHost.Step(5);
 		Print("Victory", Find("UI").GetComponentsInChildren<Text>());
+	}
+
+	// The intro as a first-time player watches it: the Animator's part, seven clips each ending with its FadeTransition
+	// event, flashes the cutscene through its steps; then the guided shot and a tap on the title.
+	static void WatchIntro()
+	{
+		SpecialIntroCamera intro = Find("IntroCamera").GetComponent<SpecialIntroCamera>();
+		for (int step = 0; step < 7; step++)
+		{
+			EngineHost.Step(40);
+			intro.SendMessage("FadeTransition");
+		}
+		Button shoot = Find("ShootButton").GetComponent<Button>();
+		Expect(EngineHost.StepUntil(() => shoot.isActiveAndEnabled, 10f), "the intro's shoot button wakes up");
+		Press("ShootButton");
+		Text distance = Find("HeadshotAnim/Distance").GetComponent<Text>();
+		Expect(EngineHost.StepUntil(() => distance.text != "", 30f), "the intro's shot hits");
+		Print("Intro shot", Find("HeadshotAnim").GetComponentsInChildren<Text>());
+		Expect(EngineHost.StepUntil(() => intro.tap.color.a >= 1f, 30f), "the intro's title shows");
+		Print("Intro title", intro.tap);
+		EngineHost.Step(30);
+		EngineHost.PressButton("Fire1");
 	}
 
 	// A tutorial step: its panel's "try it", what it asks, then "next" on the nice-job panel.

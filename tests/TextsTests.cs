@@ -10,7 +10,7 @@ using Xunit;
 public class TextsTests : GameTest
 {
 	[Fact]
-	public void SplashOpensTheMainMenuAfterItsWait()
+	public void SplashOpensTheIntroAfterItsWait()
 	{
 		var loaded = new List<string>();
 		SceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name);
@@ -19,8 +19,8 @@ public class TextsTests : GameTest
 		EngineHost.Step(70);
 		Assert.Empty(loaded);
 		Assert.True(EngineHost.StepUntil(() => loaded.Count > 0, 1f));
-		Assert.Equal(new[] { "MainMenu" }, loaded);
-		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+		Assert.Equal(new[] { "Intro" }, loaded);
+		Assert.Equal("Intro", SceneManager.GetActiveScene().name);
 	}
 
 	[Fact]

@@ -87,6 +87,7 @@ public static class IntroScene
 		foreach (Image logo in new[] { camera.gameLogoImg1, camera.gameLogoImg2, camera.gameLogoImg3, camera.fader })
 			logo.color = new Color(1f, 1f, 1f, 0f);
 		camera.tap.color = new Color(1f, 1f, 1f, 0f);
+		camera.tap.text = "Tap to start";
 	}
 
 	// The scene's sound effects object, a clip for each sound named after it (the weather of a mission plays its

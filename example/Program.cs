@@ -39,6 +39,8 @@ public static class Program
 		Button start = Find("StartButton").GetComponent<Button>();
 		Expect(EngineHost.StepUntil(() => start.interactable, 10f), "the mission can be started");
 		Print("Mission", Find("MissionPanel").GetComponentsInChildren<Text>(true));
+		AudioSource ambient = Find("Ambient").GetComponent<AudioSource>();
+		Console.WriteLine("Weather: {0}, ambient {1} {2}", Find("Atmosphere").GetComponent<Atmosphere>().weather, ambient.clip.name, ambient.isPlaying ? "playing" : "stopped");
 		Press("StartButton");
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
 		Slider zoom = Find("ZoomSlider").GetComponent<Slider>();
@@ -57,6 +59,7 @@ public static class Program
 			Print("Aim", Find("DistanceText").GetComponent<Text>());
 			Press("ShootButton");
 			Print("Shot", Find("BulletsText").GetComponent<Text>());
+			Console.WriteLine("Bullet time: {0}, ambient volume {1}", Find("ActionCamera").GetComponent<Camera>().enabled ? "on" : "off", ambient.volume);
 			EngineHost.StepUntil(() => Find("VictoryPanel").activeSelf, 15f);
 		}
 		Expect(Find("VictoryPanel").activeSelf, "the mission is won");

@@ -3,7 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// Sound effects of the scene: one-shot effects by SoundType, and one looping ambient sound that a
-/// new one replaces. Both play only with Data.FxOn. Clips are set in Sounds and Ambients, in the
+/// new one replaces, on the scene's "Ambient" source (the one bullet time mutes) where there is
+/// one, else on its own. Both play only with Data.FxOn. Clips are set in Sounds and Ambients, in the
 /// order of their enums; a missing clip is not played. When no object holds one, the first use of
 /// Instance creates it for the current scene.
 /// The Fade… coroutines change any AudioSource over a duration in real time (bullet time does not
@@ -59,7 +60,8 @@ public class SFX : MonoBehaviour
 	{
 		instance = this;
 		soundsSource = gameObject.AddComponent<AudioSource>();
-		ambientSource = gameObject.AddComponent<AudioSource>();
+		GameObject ambient = GameObject.FindGameObjectWithTag("Ambient");
+		ambientSource = ambient ? ambient.GetComponent<AudioSource>() : gameObject.AddComponent<AudioSource>();
 		ambientSource.loop = true;
 	}
 

@@ -15,10 +15,12 @@ public class IntroAndSoundTests : GameTest
 		return Object.FindObjectOfType<SpecialIntroCamera>();
 	}
 
-	// The effects source first, then the ambient one.
+	// The effects source first, then the ambient one: the scene's "Ambient" where it has one.
 	static AudioSource[] Sfx()
 	{
-		return Object.FindObjectOfType<SFX>().GetComponents<AudioSource>();
+		AudioSource[] own = Object.FindObjectOfType<SFX>().GetComponents<AudioSource>();
+		GameObject ambient = GameObject.FindGameObjectWithTag("Ambient");
+		return ambient ? new[] { own[0], ambient.GetComponent<AudioSource>() } : own;
 	}
 
 	// One of the cutscene's animation events: the screen flashes white and fades back.

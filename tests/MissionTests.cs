@@ -167,6 +167,25 @@ public class MissionTests : GameTest
 		Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 	}
 
+	[Theory]
+	[InlineData(RuntimePlatform.Android, "WatchVideoButton")]
+	[InlineData(RuntimePlatform.LinuxPlayer, "WatchVideoButton")]
+	[InlineData(RuntimePlatform.LinuxPlayer, "SpendDiamondsButton")]
+	public void RetryWithoutEnergyRecoversAPointForAVideoOrADiamond(RuntimePlatform platform, string button)
+	{
+		Application.platform = platform;
+		Data.Diamonds = 1;
+		Play("W1 L2");
+		Data.SpendEnergyPoints(Data.maxEnergyPoints);
+		EngineHost.Press(Find("PauseButton"));
+		EngineHost.Press(Find("PauseMenu").transform.Find("RestartButton").gameObject);
+		EngineHost.Press(Find(button));
+		EngineHost.Step(3);
+		Assert.False(Find("RecoverEnergyPanel").activeSelf);
+		Assert.Equal("1/10", Text("energyText"));
+		Assert.Equal(1, Data.CheckEnergyPoints());
+	}
+
 	void Step(string panel, Action doIt)
 	{
 		Assert.True(EngineHost.StepUntil(() => Find(panel).activeSelf, 3f));
@@ -178,9 +197,11 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
-	public void FirstLevelTutorialStepByStepThenTheNextLevelOpens()
+	public void FirstLevelRainsTutorialStepByStepBulletTimeMutesTheRainThenTheNextLevelOpens()
 	{
 		Play("W1 L1", levelNum: 1);
+		AudioSource ambient = GameObject.FindGameObjectWithTag("Ambient").GetComponent<AudioSource>();
+		Assert.True(ambient.isPlaying && ambient.clip.name == "RAIN" && GameObject.Find("Rain(Clone)"));
 		Slider zoom = Find("ZoomSlider").GetComponent<Slider>();
 		Step("TutorialLookAround", () => { Drag(500f, 0f); Drag(500f, 0f); Drag(500f, 0f); });
 		Step("TutorialZoom", () => zoom.value = 1f);
@@ -195,6 +216,8 @@ public class MissionTests : GameTest
 		EngineHost.Step(15);
 		Assert.True(shoot.interactable);
 		Shoot();
+		Assert.True(GameObject.Find("ActionCamera").GetComponent<Camera>().enabled);
+		Assert.Equal(0f, ambient.volume);
 		Assert.True(EngineHost.StepUntil(() => Find("VictoryPanel").activeSelf, 15f));
 		Assert.Equal(2, Data.GetNumUnlockedLevelsInWorld(1));
 	}
@@ -225,6 +248,22 @@ public class MissionTests : GameTest
 		Assert.Contains("Bullets fired: " + (enemies + 1) + ".", Text("VictoryText"));
 		Assert.Contains("Reward: " + TextNumberFormat.NumberStringDotInThousands(reward.ToString()) + " coins", Text("VictoryText"));
 		Assert.Equal(reward + level.CoinsThanksToHeadshot, Data.CoinsRewardToShow);
+	}
+
+	// The map recommends damage 300 × 2 / 100 = 6 for enemies of life 300; the first rifle has 2 (damage 1 × 2), a third
+	// of it: a farm enemy takes three body shots.
+	[Fact]
+	public void FarmEnemiesHaveTheLifeChosenOnTheMap()
+	{
+		SpecialLevelSelection.enemiesHP = 300;
+		Play("W1 SL Close", type: WorldsManager.MissionType.Farm);
+		Transform enemy = GameObject.Find("Enemies").transform.GetChild(0);
+		AimAt(enemy.Find("Body").position);
+		Shoot();
+		Shoot();
+		Assert.True(enemy);
+		Shoot();
+		Assert.True(EngineHost.StepUntil(() => !enemy, 10f));
 	}
 
 	[Fact]

@@ -43,12 +43,13 @@ public static class MissionScene
 		floor.GetComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
 		floor.transform.position = new Vector3(0f, -0.5f, 0f);
 		GameObject actionCam = SceneWiring.Object("ActionCamera", null, typeof(Camera), typeof(AS_ActionCamera), typeof(myActionCameraPreset));
-		GameObject cinematic = SceneWiring.Object("CinematicCamera", null, typeof(Camera), typeof(CinematicCamera));
-		cinematic.GetComponent<Camera>().enabled = false;
 
-		// The prefabs: one in-level gun for each weapon, a bullet.
+		// The prefabs: the cinematic camera, one in-level gun for each weapon, a bullet.
 		GameObject prefabs = SceneWiring.Object("Prefabs", null);
 		prefabs.SetActive(false);
+		GameObject cinematic = SceneWiring.Object("CinematicCamera", prefabs.transform, typeof(Camera), typeof(CinematicCamera));
+		cinematic.GetComponent<Camera>().enabled = false;
+		cinematic.tag = "CinematicCamera";
 		var guns = new List<GunInGame>();
 		foreach (WeaponsDatabase.WeaponId id in Enum.GetValues(typeof(WeaponsDatabase.WeaponId)))
 		{
@@ -59,6 +60,15 @@ public static class MissionScene
 		}
 		GameObject bullet = SceneWiring.Object("Bullet", prefabs.transform, typeof(AS_Bullet));
 		bullet.SetActive(false);
+
+		// The weather, as each level's inspector sets it (W1 L1 rains), its sun and sea, and the scene's sounds.
+		IntroScene.Sounds();
+		SceneWiring.Object("Sun", null, typeof(Light)).tag = "Light";
+		SceneWiring.Object("Sea", null, typeof(MeshRenderer), typeof(AnimateSea)).GetComponent<MeshRenderer>().material = new Material(new Shader()) { name = "Sea" };
+		Atmosphere atmosphere = SceneWiring.Object("Atmosphere", null, typeof(Atmosphere)).GetComponent<Atmosphere>();
+		atmosphere.weather = (Atmosphere.Weather)(1 + level % 3);
+		atmosphere.RainPrefab = SceneWiring.Object("Rain", prefabs.transform);
+		SceneWiring.Wire(atmosphere);
 
 		// The player's HUD and the level's panels.
 		GameObject ui = UI("UI", null, typeof(Canvas));
@@ -206,6 +216,7 @@ public static class MissionScene
 		manager.pauseMenu = pauseMenu;
 		manager.rewardsMoneyText = rewardsMoney;
 		manager.EnergyWarning = energyWarning.GetComponent<PopUp>();
+		manager.EnergyBar = SceneWiring.Wire(UI("EnergyBar", ui, typeof(EnergyManager)).GetComponent<EnergyManager>()).gameObject;
 		manager.cinematicCameraPrefab = cinematic;
 		manager.BlackFade = blackFade;
 		manager.HeadshotAnim = headshot;

@@ -1,6 +1,7 @@
 // Stand-in for the sniper kit's DamageManager: the life of something that can be shot (a human, a helicopter, the
-// opponent in multiplayer). It starts with the level's enemy life; a shot takes the weapon's damage, twice as much on
-// the head. A wounded enemy is reported (the player's "still alive" warning, the opponent's hit); at zero life it dies:
+// opponent in multiplayer). It starts with the level's enemy life, in a farm level with the life chosen on the map
+// (SpecialLevelSelection.enemiesHP); a shot takes the weapon's damage, twice as much on the head. A wounded enemy is
+// reported (the player's "still alive" warning, the opponent's hit); at zero life it dies:
 // the level is told (EnemyKilled or CitizenKilled, the headshot and the hit animation), a helicopter crashes, the
 // opponent is told it lost, and the body is removed.
 using UnityEngine;
@@ -14,7 +15,8 @@ public class DamageManager : MonoBehaviour
 
 	void Awake()
 	{
-		hp = LevelInfo.ActiveLevelEnemiesLife;
+		SpecialLevelManager special = (SpecialLevelManager)FindObjectOfType(typeof(SpecialLevelManager));
+		hp = special && special.isSpecialLevel ? SpecialLevelSelection.enemiesHP : LevelInfo.ActiveLevelEnemiesLife;
 	}
 
 	public void SetMultiplayerScript(PlayerObserved script)

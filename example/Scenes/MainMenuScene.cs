@@ -88,7 +88,7 @@ public static class MainMenuScene
 		Btn("Music", optionsPanel.transform, options.MusicButton);
 		Btn("Effects", optionsPanel.transform, options.FxButton);
 		Btn("Notifications", optionsPanel.transform, options.NotificationsButton);
-		Btn("OptionsButton", canvas, () => popups.gameObject.SetActive(true)).onClick.AddListener(() => optionsPanel.SetActive(true));
+		Btn("OptionsButton", canvas, () => { popups.gameObject.SetActive(true); optionsPanel.SetActive(true); });
 		scripts.GetComponent<UITutorialsPack>().FarmMissionHint = Hidden("FarmMissionHint", canvas);
 
 		// The mission panel: level and world steps, start, and the window of the top secret missions.

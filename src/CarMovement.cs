@@ -15,7 +15,8 @@ public class CarMovement : MonoBehaviour {
 		if(stopOnPause)
 			inLevelManager = (InLevelManager) FindObjectOfType (typeof(InLevelManager));
 
-		// Holds at most four children named "Wheel..."; a fifth would overflow the array.
+		// Holds at most four children named "Wheel..."; a fifth would overflow the array. It is cut
+		// to the wheels found, so a car with fewer has no empty slots.
 		wheels = new Transform[4];
 		int i = 0;
 		foreach (Transform item in transform) //Recorremos todos ls Hijos
@@ -24,6 +25,7 @@ public class CarMovement : MonoBehaviour {
 				wheels[i] = item;
 				i++;
 			}
+		System.Array.Resize(ref wheels, i);
 
 		AS_BulletHiter bulletHiter = GetComponentInChildren<AS_BulletHiter> ();
 		if(bulletHiter!=null)

@@ -798,7 +798,9 @@ public static class Data
         int nextWorld = Data.GetNumUnlockedWorlds();
         nextWorld++;
 
-        if (myData.unlokedLevelsInWorlds.Length < nextWorld)
+        // A world with zero levels (the last one for now) is never counted as unlocked, so it is
+        // not opened either.
+        if (myData.unlokedLevelsInWorlds.Length < nextWorld || Data.totalLevelsInWorld[nextWorld - 1] == 0)
         {
             return false;
         }
@@ -972,9 +974,9 @@ public static class Data
         TimeSpan timeRemainingToRecover = totalTimeToRecoverAllEnergyPoints - timePassed;
 
         // Strips whole intervals, leaving the time to the next point. With 7 points, 45 minutes
-        // total and 20 elapsed, 25 becomes 10. If more time has passed than is needed, the result
-        // is negative.
-        for (; timeRemainingToRecover.TotalMinutes >= Data.minutesToRecoverEnergyPoint; timeRemainingToRecover -= new TimeSpan(0, Data.minutesToRecoverEnergyPoint, 0))//Para mostrar sólo lo que falta para el próximo punto, no todo lo que falta hasta lleno
+        // total and 20 elapsed, 25 becomes 10, and a whole 15 stays 15. If more time has passed
+        // than is needed, the result is negative.
+        for (; timeRemainingToRecover.TotalMinutes > Data.minutesToRecoverEnergyPoint; timeRemainingToRecover -= new TimeSpan(0, Data.minutesToRecoverEnergyPoint, 0))//Para mostrar sólo lo que falta para el próximo punto, no todo lo que falta hasta lleno
         {
         }
 

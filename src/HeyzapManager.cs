@@ -75,10 +75,11 @@ public class HeyzapManager : MonoBehaviour {
 
     public void ShowRewardedVideo(RewardedVideoReward reward)
     {
-        StartCoroutine(ShowRewardedVideoCoroutine(reward));
         // If no video is ready within 5 seconds, StopBlocking hides the blocker and ends the wait.
-        // Invoke uses scaled time, so timeScale 0 holds it back.
+        // Invoke uses scaled time, so timeScale 0 holds it back. It is set first, so a video that
+        // is ready at once cancels it too.
         Invoke("StopBlocking", 5);
+        StartCoroutine(ShowRewardedVideoCoroutine(reward));
     }
     void StopBlocking()
     {
@@ -103,8 +104,8 @@ public class HeyzapManager : MonoBehaviour {
         CancelInvoke();
         
         HZIncentivizedAd.Show();
-        // Captures reward. The blocker is hidden and the listener removed only on a complete or
-        // incomplete result; other states leave both in place.
+        // Captures reward. The blocker is hidden and the listener removed on a complete or
+        // incomplete result, or when the video fails or is hidden without one.
         HZIncentivizedAd.AdDisplayListener listener = delegate (string adState, string adTag)
         {
             if (adState.Equals("incentivized_result_complete"))
@@ -136,7 +137,7 @@ public class HeyzapManager : MonoBehaviour {
                 HZIncentivizedAd.RemoveDisplayListener();
             }
 
-            if (adState.Equals("incentivized_result_incomplete"))
+            if (adState.Equals("incentivized_result_incomplete") || adState.Equals("failed") || adState.Equals("hide"))
             {                
                 Instance.CanvasBlocker.SetActive(false);
                 HZIncentivizedAd.RemoveDisplayListener();

@@ -104,6 +104,7 @@ public class HumanMecanim : MonoBehaviour {
 		
 		characterController = GetComponent<CharacterController>();
 		animator = GetComponent<Animator>();
+		audioSource = GetComponent<AudioSource>();
 		
 		if(action == Actions.Idle)
 			Invoke ("RestartIdle", Random.value*3);
@@ -112,7 +113,7 @@ public class HumanMecanim : MonoBehaviour {
 			if(action == Actions.RunForward){
 				// When a random model change is pending, the speed boost is left to the replacing
 				// clone, which gets this object's field values copied over.
-				if(GetComponent<HumanRandomModelChange>()== null)
+				if(GetComponent<HumanRandomModelChange>()== null || !GetComponent<HumanRandomModelChange>().DoTheChange)
 					Speed *= 5;
 				
 				animator.SetBool ("Run", true);
@@ -362,8 +363,8 @@ public class HumanMecanim : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Requires an AudioSource and an EnemyAttackMecanim on this object; audioSource is also used
-	/// by CheckShootWhenFar.
+	/// Requires an AudioSource and an EnemyAttackMecanim on this object; the AudioSource gets the
+	/// shoot sound.
 	/// </summary>
 	void InitializeShootInALoop(){
 		animator.SetTrigger("Shoot");

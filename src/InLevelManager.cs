@@ -371,7 +371,10 @@ public class InLevelManager : MonoBehaviour {
 			}
 			fail = false;
 		}
-		victory = killedEnemies >= enemiesToKill;
+		// A reach-waypoint mission is won only at the waypoint (Update), not by kills.
+		if (missionType != MissionType.ReachWaypoint) {
+			victory = killedEnemies >= enemiesToKill;
+		}
 		// After the end, useActionCamera is left as it was so the final kill keeps its action
 		// shot.
 		if (!CheckEnd()) {

@@ -24,8 +24,9 @@ public class InvokeFloorBlood : MonoBehaviour {
                     // The decal sits just above the hit point to avoid clipping and moves a fifth
                     // of a unit toward the hips' flat forward.
                     thisShouldBeBlood.position = hit.point + Vector3.up / (70f) + new Vector3(myHips.transform.forward.x, 0, myHips.transform.forward.z) / 5f;
-                    thisShouldBeBlood.eulerAngles = new Vector3(thisShouldBeBlood.eulerAngles.x, thisShouldBeBlood.eulerAngles.y, myHips.transform.eulerAngles.y);
+                    // Facing the ground first, then rolled to the body's heading about that facing.
                     thisShouldBeBlood.forward = -hit.normal;
+                    thisShouldBeBlood.eulerAngles = new Vector3(thisShouldBeBlood.eulerAngles.x, thisShouldBeBlood.eulerAngles.y, myHips.transform.eulerAngles.y);
                     // Disabling makes sure only one decal is spawned.
                     enabled = false;
                 }

@@ -78,10 +78,11 @@ public class LevelInfo : MonoBehaviour {
 	}
 
 	public void OnLevelButton() {
-        OnLevelButtonNewUI();
-
-        // Only runs when no parent LevelsMapManager was found in Awake; selection has already been
-        // done once by the call above.
+        // Without a parent LevelsMapManager from Awake, the one on the Scripts object is looked up
+        // below and the level is selected and played there.
+        if (myLevelsMapManager != null) {
+            OnLevelButtonNewUI();
+        }
         if (myLevelsMapManager == null) {
 			myLevelsMapManager = GameObject.FindGameObjectWithTag("Scripts").GetComponent<LevelsMapManager>(); 
 			if(!Data.IHaveEnergyPoints()) {

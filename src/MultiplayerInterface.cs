@@ -192,7 +192,8 @@ public class MultiplayerInterface : Photon.MonoBehaviour
         playerBody.eulerAngles = playerAngles;
 
         EnemyBody.position = enemyPos;
-        EnemyBody.eulerAngles = enemyAngles;
+        // The enemy keeps only yaw so its body stays upright.
+        EnemyBody.eulerAngles = new Vector3(0, enemyAngles.y, 0);
 
         StartGame();
     }

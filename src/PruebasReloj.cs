@@ -24,5 +24,6 @@ public class PruebasReloj : MonoBehaviour {
 		print (www.text);
 
 		print ("3");
+		www.Dispose ();
 	}
 }

@@ -487,8 +487,8 @@ public class ShopInterfaceScript : MonoBehaviour
 			if (MoneyShopButton)
 				MoneyShopButton.PlayForEver();
 
-			// Opens the coins shop whenever any coins are needed, even if diamonds are short too.
-			if(cost.coinsCost > 0)
+			// Opens the coins shop whenever coins are short, even if diamonds are short too.
+			if(Data.Coins < cost.coinsCost)
 			{
 				CoinsShopButton.Select();
 				CoinsShopButton.OnSubmit(new BaseEventData(EventSystem.current));

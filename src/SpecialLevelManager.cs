@@ -56,7 +56,9 @@ public class SpecialLevelManager : MonoBehaviour {
 		numInScreenNewUI = controller.bulletsInfoText;
 		// Takes the second Image under the counter's parent, so the order of that hierarchy
 		// matters; index 0 is skipped.
-		iconBulletOrClock = numInScreenNewUI.transform.parent.GetComponentsInChildren<Image>()[1];
+		if (numInScreenNewUI) {
+			iconBulletOrClock = numInScreenNewUI.transform.parent.GetComponentsInChildren<Image>()[1];
+		}
 
 		string mission = AutoLocalizingText.GetText("Farm.SpecialMission") + "\n";
 		string titleLabel = string.Empty, titleAmount = string.Empty;

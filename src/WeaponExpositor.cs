@@ -7,7 +7,7 @@ using System.Collections.Generic;
 public class WeaponExpositor : MonoBehaviour {
 
     //Para no tener que hacer enable/disable a subtubers (su interfaz atora muchisimo)
-    List<GameObject> listToInactive;
+    List<GameObject> listToInactive = new List<GameObject>();
 
     public ButtonPressedState touchZone; //Si se toca el modelo puede rotar con el toque
     private int speed = 35, direction = 1;

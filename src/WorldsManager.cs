@@ -336,7 +336,7 @@ public class WorldsManager : MonoBehaviour {
 		EnergyCost.text = LevelInfo.EnergyCost.ToString();
 
 		//Damage Recommendation is the 1%
-		int mapDamageRecommendation = ((LevelInfo.ActiveLevelEnemiesLife * 2) / 100);
+		int mapDamageRecommendation = Mathf.CeilToInt((LevelInfo.ActiveLevelEnemiesLife * 2f) / 100f);
 		DamageRecommendationMap.text = DamageRecommendationArmory.text = mapDamageRecommendation.ToString();
 		int myWeaponDamage = (int)((shopInterfaceScript.Damage.value) * 2);
 

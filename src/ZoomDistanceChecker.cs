@@ -96,8 +96,6 @@ public class ZoomDistanceChecker : MonoBehaviour {
 //ACTION CAMERA
 	void PlaceRedPoint(Vector3 hitPoint){
 		if(!gravity) return;
-		RedPoint.position = normalCamera.WorldToScreenPoint (hitPoint);
-
 		RedPoint.position = Vector3.Lerp (RedPoint.position, normalCamera.WorldToScreenPoint (hitPoint), Time.deltaTime * 8);
 	}
 

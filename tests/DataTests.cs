@@ -107,6 +107,19 @@ public class DataTests : GameTest
 		Assert.Equal(0, Data.NumSecretMissionsPassedInCurrentWorld);
 	}
 
+	// World 4 has no levels yet: world 3's secret missions open nothing and the player stays in world 3.
+	[Fact]
+	public void TheLastWorldsSecretMissionsOpenNoEmptyWorld()
+	{
+		Data.GetLocalSavedData().unlokedLevelsInWorlds = new[] { 21, 21, 21, 0 };
+		LevelInfo.ActiveWorldNum = 3;
+		for (int i = 0; i < 3; i++)
+			Data.NumSecretMissionsPassedInCurrentWorld++;
+		Assert.Equal(3, LevelInfo.ActiveWorldNum);
+		Restart();
+		Assert.Equal((3, 0, 3), (Data.GetNumUnlockedWorlds(), Data.GetNumUnlockedLevelsInWorld(4), Data.NumSecretMissionsPassedInCurrentWorld));
+	}
+
 	[Fact]
 	public void SpendingEnergySchedulesTheFullNotificationAndRecoveringAllCancelsIt()
 	{

@@ -40,6 +40,23 @@ public abstract class GameTest : IDisposable
 		typeof(Data).GetField("_myData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
+	// What is logged as an error while run runs: the stand-in, like Unity, logs a script's exception and goes on.
+	protected static string Errors(Action run)
+	{
+		TextWriter console = Console.Error;
+		StringWriter errors = new StringWriter();
+		Console.SetError(errors);
+		try
+		{
+			run();
+		}
+		finally
+		{
+			Console.SetError(console);
+		}
+		return errors.ToString();
+	}
+
 	public void Dispose()
 	{
 		EngineHost.Reset();

@@ -111,6 +111,20 @@ public class MainMenuTests : GameTest
 		Assert.Equal(9, Data.CheckEnergyPoints());
 	}
 
+	// A mission button outside any map: the map on the Scripts object selects its level and plays it.
+	[Fact]
+	public void AMissionButtonOutsideAMapPlaysItsLevel()
+	{
+		Open(3);
+		GameObject.FindGameObjectWithTag("Scripts").AddComponent<LevelsMapManager>().WorldNum = 1;
+		LevelInfo button = SceneWiring.Object("Level 2", null, typeof(Text)).AddComponent<LevelInfo>();
+		button.LevelNum = 2;
+		button.OnLevelButton();
+		EngineHost.Step();
+		Assert.Equal("W1 L2", loaded.Last());
+		Assert.Equal(9, Data.CheckEnergyPoints());
+	}
+
 	[Theory]
 	[InlineData(21, 0, true)]
 	[InlineData(5, 0, false)]

@@ -12,8 +12,9 @@ public class MissionTests : GameTest
 	InLevelManager level;
 	GameObject player;
 
-	// What the map's mission button leaves for the mission (LevelInfo.SelectThisLevel), then the scene loaded and started.
-	void Play(string scene, int levelNum = 2, WorldsManager.MissionType type = WorldsManager.MissionType.Normal, int enemiesLife = 100)
+	// What the map's mission button leaves for the mission (LevelInfo.SelectThisLevel), then the scene loaded and started;
+	// setUp changes the built scene before it wakes, as another scene's inspector would.
+	void Play(string scene, int levelNum = 2, WorldsManager.MissionType type = WorldsManager.MissionType.Normal, int enemiesLife = 100, Action setUp = null)
 	{
 		WorldsManager.selectedMissionType = type;
 		LevelInfo.ActiveWorldNum = 1;
@@ -26,7 +27,10 @@ public class MissionTests : GameTest
 		SceneManager.sceneLoaded += (s, mode) =>
 		{
 			if (s.name.StartsWith("W"))
+			{
 				MissionScene.Build(s.name);
+				setUp?.Invoke();
+			}
 		};
 		SceneManager.LoadScene(scene);
 		EngineHost.Step();
@@ -145,6 +149,46 @@ public class MissionTests : GameTest
 		Assert.False(Find("PlayerCanvas").activeSelf);
 	}
 
+	// A target that shoots when the player leaves its range: the sniper's shot is heard and hits.
+	[Fact]
+	public void ASniperShootsOnceThePlayerLeavesItsRange()
+	{
+		Play("W1 L2", setUp: () =>
+		{
+			HumanMecanim sniper = GameObject.Find("Target").GetComponent<HumanMecanim>();
+			sniper.action = HumanMecanim.Actions.Sniper;
+			sniper.ShootWhenFar = true;
+			sniper.transform.position = new Vector3(0f, 0f, 20f);
+		});
+		GameObject target = GameObject.Find("Target");
+		EngineHost.Step();
+		target.transform.position = new Vector3(0f, 0f, 30f);
+		EngineHost.Step();
+		Assert.True(target.GetComponent<AudioSource>().isPlaying);
+		Assert.True(Find("PlayerBlood").GetComponent<Image>().color.a > 0.5f);
+	}
+
+	[Fact]
+	public void AWaypointMissionIsWonAtTheWaypointNotByAKill()
+	{
+		Play("W1 L2", setUp: () =>
+		{
+			InLevelManager manager = UnityEngine.Object.FindObjectOfType<InLevelManager>();
+			manager.missionType = InLevelManager.MissionType.ReachWaypoint;
+			manager.TargetEnemies = new GameObject[0];
+			manager.WaypointToReach = new GameObject("Waypoint").transform;
+			manager.WaypointToReach.position = new Vector3(0f, 0f, 30f);
+		});
+		Transform target = GameObject.Find("Target").transform;
+		AimAt(Head("Target"));
+		Shoot();
+		Assert.True(EngineHost.StepUntil(() => !target, 10f));
+		EngineHost.Step(30);
+		Assert.False(Find("VictoryPanel").activeSelf);
+		player.transform.position = new Vector3(0f, 0f, 25f);
+		Assert.True(EngineHost.StepUntil(() => Find("VictoryPanel").activeSelf, 10f));
+	}
+
 	[Fact]
 	public void PauseContinueRestartAndNext()
 	{
@@ -248,6 +292,20 @@ public class MissionTests : GameTest
 		Assert.Contains("Bullets fired: " + (enemies + 1) + ".", Text("VictoryText"));
 		Assert.Contains("Reward: " + TextNumberFormat.NumberStringDotInThousands(reward.ToString()) + " coins", Text("VictoryText"));
 		Assert.Equal(reward + level.CoinsThanksToHeadshot, Data.CoinsRewardToShow);
+	}
+
+	// A player controller without the new bullets counter: the farm mission shows its own counter instead.
+	[Fact]
+	public void FarmMissionWithoutTheBulletsInfoTextCountsOnItsOwnCounter()
+	{
+		SpecialLevelSelection.missionType = SpecialLevelManager.MissionType.KillEveryoneWithFewBullets;
+		Play("W1 SL Medium", type: WorldsManager.MissionType.Farm,
+			setUp: () => GameObject.FindGameObjectWithTag("Player").GetComponent<myFPSInputController>().bulletsInfoText = null);
+		Assert.True(Find("NumInScreen").activeSelf);
+		Assert.Equal(("Bullets Fired", "0"), (Text("NumInScreenLabel"), Text("NumInScreen")));
+		Drag(0f, 600f);
+		Shoot();
+		Assert.Equal("1", Text("NumInScreen"));
 	}
 
 	// The map recommends damage 300 × 2 / 100 = 6 for enemies of life 300; the first rifle has 2 (damage 1 × 2), a third

@@ -246,7 +246,7 @@ public class MultiplayerTests : GameTest
 			PhotonNetwork.RemoveOpponentForHost();
 		else
 			PhotonNetwork.Disconnect();
-		EngineHost.Step();
+		Assert.Equal("", Errors(() => EngineHost.Step()));
 
 		GameObject panel = Obj("ConectionErrorPanel");
 		Assert.Equal(shown != null, panel.activeSelf);

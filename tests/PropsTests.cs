@@ -103,6 +103,51 @@ public class PropsTests : GameTest
 	}
 
 	[Fact]
+	public void DestroyedEnemiesLeaveTheEnemyListAndTheOthersStay()
+	{
+		GenericEnemyBase[] enemies = null;
+		EngineHost.BuildScene(() => enemies = new[] { "Enemy1", "Enemy2", "Enemy3" }.Select(n => Add<GenericEnemyBase>(n)).ToArray());
+		Assert.Equal(enemies, GenericEnemyBase.EnemyList);
+		Object.Destroy(enemies[1].gameObject);
+		EngineHost.Step();
+		Assert.Equal(new[] { enemies[0], enemies[2] }, GenericEnemyBase.EnemyList);
+	}
+
+	[Fact]
+	public void ACarWithTwoWheelsTurnsThemAndSteersToItsWaypoint()
+	{
+		CarMovement car = null;
+		Transform wheel = null;
+		EngineHost.BuildScene(() =>
+		{
+			car = Add<CarMovement>("Car");
+			wheel = Obj("WheelFront", car.transform).transform;
+			Obj("WheelBack", car.transform);
+			Obj("Body", car.transform);
+			car.WayPoints = new[] { Obj("Waypoint").transform };
+			car.WayPoints[0].position = new Vector3(20, 0, -20);
+		});
+		EngineHost.Step(90);
+		Assert.True(car.transform.position.x > 5);
+		Assert.NotEqual(Quaternion.identity, wheel.localRotation);
+	}
+
+	// Without an armory window there is nothing to wake and hide again: the stand starts and turns.
+	[Fact]
+	public void AWeaponStandWithoutArmoryWindowStartsAndTurns()
+	{
+		WeaponExpositor stand = null;
+		EngineHost.BuildScene(() =>
+		{
+			stand = Add<WeaponExpositor>("WeaponExpositor");
+			stand.touchZone = Add<ButtonPressedState>("TouchZone");
+			stand.ArmoryParticles = Obj("ArmoryParticles").transform;
+		});
+		Assert.Equal("", Errors(() => EngineHost.Step(30)));
+		Assert.Equal(35f, stand.transform.eulerAngles.y, 1);
+	}
+
+	[Fact]
 	public void BloodSpreadsOnceUnderTheSettledBody()
 	{
 		Rigidbody hips = null;
@@ -187,6 +232,20 @@ public class PropsTests : GameTest
 		Assert.Equal((3f, HumanMecanim.Actions.WalkInsideArea, area), (clone.Speed, clone.action, clone.areaMov.gameObject));
 		Assert.Null(clone.transform.Find("Area"));
 		Assert.Equal((7, false), (clone.GetComponent<DamageManager>().Score, clone.GetComponent<AttachWeapon>().useWeapon));
+	}
+
+	// With the change switched off the human keeps its model, so it runs at five times its speed itself.
+	[Fact]
+	public void ARunnerWhoseModelChangeIsOffRunsFiveTimesFaster()
+	{
+		HumanMecanim runner = null;
+		EngineHost.BuildScene(() =>
+		{
+			runner = Human("Runner", null, HumanMecanim.Actions.RunForward).GetComponent<HumanMecanim>();
+			runner.gameObject.AddComponent<HumanRandomModelChange>();
+		});
+		EngineHost.Step();
+		Assert.Equal(10f, runner.Speed);
 	}
 
 	[Fact]

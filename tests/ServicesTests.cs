@@ -64,13 +64,16 @@ public class ServicesTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(true, "10/10")]
-	[InlineData(false, "9/10")]
-	public void RewardedVideoGivesAnEnergyPointOnlyWhenWatchedToTheEnd(bool watched, string energy)
+	[InlineData("watched", "10/10")]
+	[InlineData("skipped", "9/10")]
+	[InlineData("failed", "9/10")]
+	public void RewardedVideoGivesAnEnergyPointOnlyWhenWatchedToTheEnd(string video, string energy)
 	{
+		bool watched = video == "watched";
 		Data.SpendEnergyPoints(1);
 		MoneyShop();
-		HZIncentivizedAd.NextResultIncomplete = !watched;
+		HZIncentivizedAd.NextResultIncomplete = video == "skipped";
+		HZIncentivizedAd.NextShowFails = video == "failed";
 		EngineHost.Press(energyAd.gameObject);
 		Assert.True(HeyzapManager.Instance.CanvasBlocker.activeSelf);
 		Assert.True(EngineHost.StepUntil(() => !HeyzapManager.Instance.CanvasBlocker.activeSelf, 1));

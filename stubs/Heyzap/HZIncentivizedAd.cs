@@ -1,7 +1,7 @@
 // Stand-in for the Heyzap SDK's HZIncentivizedAd (rewarded video). A fetched ad is available; Show
 // uses it up and, as the SDK does, reports its states to the display listener later (on the next
 // frame): "show", then "incentivized_result_complete" (or "incentivized_result_incomplete" when a
-// test sets NextResultIncomplete), then "hide".
+// test sets NextResultIncomplete), then "hide"; or only "failed" when a test sets NextShowFails.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,9 +12,10 @@ namespace Heyzap
 		public delegate void AdDisplayListener(string state, string tag);
 
 		// Test controls: NoFill makes Fetch find no ad; NextResultIncomplete makes the next shown
-		// video end unwatched.
+		// video end unwatched; NextShowFails makes it fail to display.
 		public static bool NoFill;
 		public static bool NextResultIncomplete;
+		public static bool NextShowFails;
 		public static int ShowCount;
 
 		static bool available;
@@ -46,6 +47,12 @@ namespace Heyzap
 				Object.DontDestroyOnLoad(go);
 				reporter = go.AddComponent<HZStateReporter>();
 			}
+			if (NextShowFails)
+			{
+				NextShowFails = false;
+				reporter.pending.Add("failed");
+				return;
+			}
 			reporter.pending.Add("show");
 			reporter.pending.Add(result);
 			reporter.pending.Add("hide");
@@ -71,6 +78,7 @@ namespace Heyzap
 		{
 			NoFill = false;
 			NextResultIncomplete = false;
+			NextShowFails = false;
 			ShowCount = 0;
 			available = false;
 			listener = null;

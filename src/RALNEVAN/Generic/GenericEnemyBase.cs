@@ -39,7 +39,7 @@ namespace RALNEVAN.Generic
 
         private void OnDestroy()
         {
-            GenericEnemyBase.enemyList.Clear();
+            GenericEnemyBase.enemyList.Remove(this);
         }
 
         /// <summary>

@@ -82,8 +82,7 @@ public class LevelInfo : MonoBehaviour {
         // below and the level is selected and played there.
         if (myLevelsMapManager != null) {
             OnLevelButtonNewUI();
-        }
-        if (myLevelsMapManager == null) {
+        } else {
 			myLevelsMapManager = GameObject.FindGameObjectWithTag("Scripts").GetComponent<LevelsMapManager>(); 
 			if(!Data.IHaveEnergyPoints()) {
 				myLevelsMapManager.ShowEnergyWarning();

@@ -69,9 +69,6 @@ public class WeaponExpositor : MonoBehaviour {
 
     void AwakeChildrenOf(Transform parent)
     {
-        if (listToInactive == null)
-            listToInactive = new List<GameObject>();
-
         for (int i = 0; i < parent.childCount; i++)
         {
             Transform child = parent.GetChild(i);

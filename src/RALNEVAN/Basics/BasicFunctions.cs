@@ -15,8 +15,8 @@ namespace RALNEVAN.Basics
         {
             for (Transform transform = t.transform; transform != null; transform = transform.parent)
             {
-                Generic.GenericVehicleController component = ((GameObject)transform.gameObject).GetComponent<Generic.GenericVehicleController>();
-                if ((bool)component)
+                Generic.GenericVehicleController component = transform.gameObject.GetComponent<Generic.GenericVehicleController>();
+                if (component)
                 {
                     return component;
                 }
@@ -30,7 +30,7 @@ namespace RALNEVAN.Basics
         /// </summary>
         public static Transform GetTransformInChildsByName(Transform mainTransform, string name)
         {
-            if (((GameObject)mainTransform.gameObject).name == name)
+            if (mainTransform.gameObject.name == name)
             {
                 return mainTransform;
             }
@@ -48,9 +48,9 @@ namespace RALNEVAN.Basics
         public static void AddExtraVelocityToAllChilds(Transform src, Vector3 velocity)
         {
             // Kinematic bodies are skipped because physics does not drive their velocity.
-            if ((bool)((GameObject)src.gameObject).GetComponent<Rigidbody>() && !((GameObject)src.gameObject).GetComponent<Rigidbody>().isKinematic)
+            if (src.gameObject.GetComponent<Rigidbody>() && !src.gameObject.GetComponent<Rigidbody>().isKinematic)
             {
-                ((GameObject)src.gameObject).GetComponent<Rigidbody>().velocity += velocity;
+                src.gameObject.GetComponent<Rigidbody>().velocity += velocity;
             }
             // Recurses through every descendant, so each non-kinematic body gets the same velocity
             // added.

@@ -18,7 +18,7 @@ namespace RALNEVAN.Basics
         private void Start()
         {
             // Captured once, so later scale changes made elsewhere are lost.
-            this.baseScale = ((GameObject)base.gameObject).transform.localScale;
+            this.baseScale = base.gameObject.transform.localScale;
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace RALNEVAN.Basics
         /// </summary>
         private void LateUpdate()
         {
-            base.gameObject.transform.localScale = (Vector3)(this.scaleMultiplier * this.baseScale);
+            base.gameObject.transform.localScale = this.scaleMultiplier * this.baseScale;
         }
     }
 }

@@ -29,7 +29,7 @@ namespace RALNEVAN.Generic
         private void Awake()
         {
             // The child list is built once, so children added later are never toggled.
-            foreach (Transform child in ((GameObject)base.gameObject).transform)
+            foreach (Transform child in base.gameObject.transform)
             {
                 this.childList.Add(child.gameObject);
             }
@@ -51,7 +51,7 @@ namespace RALNEVAN.Generic
             while (index < Mathf.Min((this.jumpIndex + 1) * this.jump, this.childList.Count))
             {
                 // The boundary is inclusive: a child at exactly the working distance stays active.
-                this.childList[index].SetActive(Vector3.Distance(this.childList[index].transform.position, ((Component)main).transform.position) <= this.workingDistanceForChilds);
+                this.childList[index].SetActive(Vector3.Distance(this.childList[index].transform.position, main.transform.position) <= this.workingDistanceForChilds);
                 index++;
             }
             this.jumpIndex++;

@@ -15,7 +15,7 @@ namespace RALNEVAN.Generic
 
         private void Awake()
         {
-            foreach (Transform child in ((GameObject)base.gameObject).transform)
+            foreach (Transform child in base.gameObject.transform)
             {
                 // Random.Range with ints returns 0..99, so a child is active when the roll is below
                 // activationProbability. A value of 50 activates 50 rolls out of 100.

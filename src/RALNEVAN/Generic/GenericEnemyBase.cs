@@ -48,7 +48,7 @@ namespace RALNEVAN.Generic
         /// </summary>
         public void GetShooted(GenericWeaponBase actualWeapon, Vector3 o, Vector3 p, float strikeSpeed, float lifeDamage, string zone)
         {
-            if ((bool)actualWeapon)
+            if (actualWeapon)
             {
                 this.lastGenericWeaponBase = actualWeapon;
             }

@@ -26,10 +26,10 @@ namespace RALNEVAN.Generic
             // Draws only after a load has started.
             if (null != this.async)
             {
-                GUI.DrawTexture(new Rect(0f, 0f, 100f, 50f), (Texture)this.emptyProgressBar);
+                GUI.DrawTexture(new Rect(0f, 0f, 100f, 50f), this.emptyProgressBar);
                 // progress runs from 0 to 1 across 100 pixels, so a progress of 0.45 draws 45 px
                 // of the full bar over the empty one.
-                GUI.DrawTexture(new Rect(0f, 0f, 100f * this.async.progress, 50f), (Texture)this.fullProgressBar);
+                GUI.DrawTexture(new Rect(0f, 0f, 100f * this.async.progress, 50f), this.fullProgressBar);
             }
         }
     }

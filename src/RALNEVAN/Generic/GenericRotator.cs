@@ -19,14 +19,14 @@ namespace RALNEVAN.Generic
         private void Start()
         {
             // The factor is picked once per object, between 1 and maxRandomFactor.
-            this.actualRandomFactor = Random.Range((float)1f, (float)this.maxRandomFactor);
+            this.actualRandomFactor = Random.Range(1f, this.maxRandomFactor);
         }
 
         private void Update()
         {
             // A factor of 1.5, a multipler of 2 and a rotationVector of (0,90,0) give 270 degrees
             // per second about Y.
-            base.transform.Rotate((Vector3)(((this.actualRandomFactor * this.multipler) * this.rotationVector) * Time.deltaTime));
+            base.transform.Rotate(((this.actualRandomFactor * this.multipler) * this.rotationVector) * Time.deltaTime);
         }
     }
 }

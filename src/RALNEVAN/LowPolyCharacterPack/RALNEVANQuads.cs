@@ -72,15 +72,15 @@ namespace RALNEVAN.LowPolyCharacterPack
                 int quadIndex = triOffset + i;
                 // Cell column and row as 0..1 fractions. With totalWidth 4 and quadIndex 6, the
                 // column is 2 and x is 0.5; the row is 1 and y is 1/totalHeight.
-                float x = Mathf.Floor((float)(quadIndex % totalWidth)) / ((float)totalWidth);
-                float y = Mathf.Floor((float)(quadIndex / totalWidth)) / ((float)totalHeight);
+                float x = Mathf.Floor(quadIndex % totalWidth) / totalWidth;
+                float y = Mathf.Floor(quadIndex / totalWidth) / totalHeight;
                 // Maps 0..1 to -1..1. All four vertices share this point, so only uv tells the
                 // corners apart.
-                Vector3 vector = new Vector3(((x * 2f) - 1f), ((y * 2f) - 1f), 1f);
-                vertices[index] = vector;
-                vertices[index + 1] = vector;
-                vertices[index + 2] = vector;
-                vertices[index + 3] = vector;
+                Vector3 cellPosition = new Vector3(((x * 2f) - 1f), ((y * 2f) - 1f), 1f);
+                vertices[index] = cellPosition;
+                vertices[index + 1] = cellPosition;
+                vertices[index + 2] = cellPosition;
+                vertices[index + 3] = cellPosition;
                 uvArray[index] = new Vector2(0f, 0f);
                 uvArray[index + 1] = new Vector2(1f, 0f);
                 uvArray[index + 2] = new Vector2(0f, 1f);
@@ -120,14 +120,14 @@ namespace RALNEVAN.LowPolyCharacterPack
             currentQuads = totalCount;
             // For example, a 200x100 grid is 20000 quads, which gives 2 meshes holding 10833 and
             // 9167 quads. A zero-sized grid gives an empty array.
-            int meshCount = Mathf.CeilToInt((((float)1f) * totalCount) / ((float)(((float)1f) * maxQuadsPerMesh)));
+            int meshCount = Mathf.CeilToInt((1f * totalCount) / (1f * maxQuadsPerMesh));
             meshes = new Mesh[meshCount];
             int index = 0;
             int meshIndex = 0;
             for (index = 0; index < totalCount; index += maxQuadsPerMesh)
             {
                 // The last mesh takes only the remaining quads.
-                int triCount = Mathf.FloorToInt((float)Mathf.Clamp((int)(totalCount - index), (int)0, (int)maxQuadsPerMesh));
+                int triCount = Mathf.FloorToInt(Mathf.Clamp(totalCount - index, 0, maxQuadsPerMesh));
                 meshes[meshIndex] = GetMesh(triCount, index, totalWidth, totalHeight);
                 meshIndex++;
             }

@@ -16,7 +16,7 @@ namespace RALNEVAN.LowPolyCharacterPack
         /// </summary>
         private void Update()
         {
-            base.transform.Rotate((Vector3)(this.rotationVector * Time.deltaTime));
+            base.transform.Rotate(this.rotationVector * Time.deltaTime);
         }
     }
 }

@@ -41,7 +41,7 @@ public static class Data
 
         public bool firstTimePlaying = true;
 
-        public int energyPoints = 10;
+        public int energyPoints = Data.maxEnergyPoints;
 
         public long lastEnergyPointRecoveredTimeBinary = 0;
         public DateTime lastEnergyPointRecoveredTime

@@ -61,7 +61,7 @@ public class EnergyManager : MonoBehaviour {
         {
             BarFiller.fillAmount += Time.deltaTime * recoveringAnimationSpeed;
             // One point per tenth of the bar: a fill of 0.73 with 6 points raises the count to 7.
-            if ((int)(BarFiller.fillAmount * 10) > energyPoints)
+            if ((int)(BarFiller.fillAmount * Data.maxEnergyPoints) > energyPoints)
             {
                 energyPoints++;
                 energyText.text = energyPoints.ToString() + "/" + Data.maxEnergyPoints.ToString();
@@ -109,7 +109,7 @@ public class EnergyManager : MonoBehaviour {
         
         // Fill per second. With max 10, 4 points and divisor 4, that is 6 / 40 = 0.15, so the
         // missing 0.6 fills in 4 seconds.
-        recoveringAnimationSpeed = (Data.maxEnergyPoints - energyPoints) / (speedDivisor * 10f);        
+        recoveringAnimationSpeed = (Data.maxEnergyPoints - energyPoints) / (speedDivisor * (float)Data.maxEnergyPoints);        
     }
 
 	// Schedule/Cancel

@@ -90,9 +90,9 @@ public class AnimationPlayer : MonoBehaviour {
 		}
 	}
 
-	public void SetActiv(int tru)
+	public void SetActiv(int active)
 	{
-		if(tru==0)
+		if(active==0)
 			gameObject.SetActive(false);
 		else
 			gameObject.SetActive(true);

@@ -14,8 +14,8 @@ public class ButtonsController : MonoBehaviour {
             Transform child = transform.parent.parent.GetChild(i);
             for (int j = 0; j < child.childCount; j++)
             {
-                Transform child2 = child.GetChild(j);
-                ButtonsController bc = child2.GetComponent<ButtonsController>();
+                Transform grandchild = child.GetChild(j);
+                ButtonsController bc = grandchild.GetComponent<ButtonsController>();
                 if (bc)
                     bc.DoTheUpdateThing();
             }

@@ -879,9 +879,9 @@ public static class Data
 			// elapsed. At 15 minutes, going from 8 to 7 points with 5 minutes elapsed gives 3*15-5
 			// = 40 minutes.
 			TimeSpan totalTimeToRecoverAllEnergyPoints = TimeSpan.FromMinutes((Data.maxEnergyPoints - myData.energyPoints ) * Data.minutesToRecoverEnergyPoint);
-			TimeSpan timeRemainingInSeconds = totalTimeToRecoverAllEnergyPoints - timePassed;
+			TimeSpan timeUntilFull = totalTimeToRecoverAllEnergyPoints - timePassed;
 
-			EnergyManager.ScheduleEnergyNotification(timeRemainingInSeconds);
+			EnergyManager.ScheduleEnergyNotification(timeUntilFull);
         }
 
 		return true;
@@ -1049,9 +1049,9 @@ public static class Data
 		int total = 0;
 		// Includes world 1's starting level and any total+1 marker. A fresh save {1,0,0,0} gives
 		// 1.
-		foreach(int num in savedData.unlokedLevelsInWorlds)
+		foreach(int unlockedLevels in savedData.unlokedLevelsInWorlds)
 		{
-			total += num;
+			total += unlockedLevels;
 		}
 		
 		return total;

@@ -13,7 +13,6 @@ public class EnemyAttack : MonoBehaviour
         // firing animation.
         GetComponent<Enemy>().enabled = false;
         transform.LookAt((GameObject.FindGameObjectWithTag("MainCamera")).transform);
-        string anim = "FireGun";
-        GetComponent<Animation>().Play(anim);
+        GetComponent<Animation>().Play("FireGun");
     }
 }

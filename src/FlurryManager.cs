@@ -111,7 +111,7 @@ public class FlurryManager : MonoBehaviour
 
 		TutorialEventName = tutorial.ToString ();
 		tutorialParameterNum = 1;
-		int none = 0; string noneS = none.ToString ();
+		string noneS = "0";
 
 		// Each key starts with a two-digit step number; NextTutorialStep finds the current step by
 		// that prefix, so keys must stay numbered 01, 02, ... with no gaps.
@@ -193,13 +193,13 @@ public class FlurryManager : MonoBehaviour
 		string next = tutorialParameterNum < 10 ? "0" + tutorialParameterNum : tutorialParameterNum.ToString ();
 		string key = string.Empty;
 
-		string[] tutorialParameters = new string[TutorialParameters.Count];
-		TutorialParameters.Keys.CopyTo (tutorialParameters, 0);
+		string[] tutorialKeys = new string[TutorialParameters.Count];
+		TutorialParameters.Keys.CopyTo (tutorialKeys, 0);
 
-		for(int i=0; i <tutorialParameters.Length; i++)
-			if(tutorialParameters[i].StartsWith(next))
+		for(int i=0; i <tutorialKeys.Length; i++)
+			if(tutorialKeys[i].StartsWith(next))
 			{
-				key = tutorialParameters[i];
+				key = tutorialKeys[i];
 				break;
 			}
 
@@ -317,18 +317,18 @@ public class FlurryManager : MonoBehaviour
 	/// </summary>
 	public void PurchaseEvent(string itemName, int diamondsBefore, int coinsBefore)
 	{
-		int lastMissionPlayedNum = 0;
+		int selectedMissionNum = 0;
 		if(WorldsManager.selectedMissionType == WorldsManager.MissionType.Normal)
-			lastMissionPlayedNum = LevelInfo.ActiveLevelNum;
+			selectedMissionNum = LevelInfo.ActiveLevelNum;
 		if(WorldsManager.selectedMissionType == WorldsManager.MissionType.TopSecret)
-			lastMissionPlayedNum = LevelInfo.ActiveTopSecretLevelNum;
+			selectedMissionNum = LevelInfo.ActiveTopSecretLevelNum;
 
 		IAnalytics analy = MonoSingleton<Flurry>.Instance;
 		Dictionary<string, string> theData = new Dictionary<string, string>() { 
 			{ "Item Name", itemName },
 			{ "Selected World", LevelInfo.ActiveWorldNum.ToString() },
 			{ "Selected Mission Type", WorldsManager.selectedMissionType.ToString() },
-			{ "Selected Mission Number", lastMissionPlayedNum.ToString() },
+			{ "Selected Mission Number", selectedMissionNum.ToString() },
 			{ "Diamonds Just Before", diamondsBefore.ToString() },
 			{ "Coins Just Before", coinsBefore.ToString() },
 			{ "Days Playing", Data.DaysPlaying.ToString() }

@@ -85,7 +85,7 @@ public class HumanMecanim : MonoBehaviour {
 		// inLevelManager is looked up only when a pause mode, a run-away mode or a shoot flag
 		// needs it; other members that call it assume one of these was set.
 		if(pausedAt != PausedAt.Never || whenRunAway != WhenRunAway.None || ShootWhenClose || ShootWhenFar)
-			inLevelManager = inLevelManager = (InLevelManager)FindObjectOfType(typeof(InLevelManager));
+			inLevelManager = (InLevelManager)FindObjectOfType(typeof(InLevelManager));
 
 		
 		// Needs an object tagged "Player" in the scene, or reading .transform throws.

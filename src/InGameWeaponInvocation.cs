@@ -18,9 +18,8 @@ public class InGameWeaponInvocation : MonoBehaviour {
 			// holder is left empty.
 			if(g.WeaponId == Data.GetActiveWeaponId()){
 				
-				Transform myClone;
 				// Passing false keeps the prefab's local position and rotation under the holder.
-				myClone = Instantiate(g.gameObject, WeaponHolder, false).transform;
+				Instantiate(g.gameObject, WeaponHolder, false);
 				
 				break;
 			}

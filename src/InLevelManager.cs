@@ -188,7 +188,7 @@ public class InLevelManager : MonoBehaviour {
 							Data.ExpRewardToShow = LevelInfo.ActiveLevelExpGained;
 
 							if (WorldsManager.selectedMissionType == WorldsManager.MissionType.Normal) {
-								bool showPopUpAdd = Data.CheckUnlockNewLevel(); 
+								Data.CheckUnlockNewLevel();
 							}
 							if (WorldsManager.selectedMissionType == WorldsManager.MissionType.TopSecret) {
 								Data.ShowTopSecretCompleted = true;
@@ -497,11 +497,11 @@ public class InLevelManager : MonoBehaviour {
 			}
 		}
 		if (!attackSuccesful) {
-			GameObject[] Enemies = GameObject.FindGameObjectsWithTag("Human");
-			foreach (GameObject Enemy in Enemies) {
-				HumanMecanim human = Enemy.GetComponent<HumanMecanim>();
+			GameObject[] humans = GameObject.FindGameObjectsWithTag("Human");
+			foreach (GameObject humanObject in humans) {
+				HumanMecanim human = humanObject.GetComponent<HumanMecanim>();
 				if (human != null && human.IsEnemy()) {
-					EnemyAttackMecanim enemyAttackMecanim = Enemy.GetComponent<EnemyAttackMecanim>();
+					EnemyAttackMecanim enemyAttackMecanim = humanObject.GetComponent<EnemyAttackMecanim>();
 					if (enemyAttackMecanim != null) {
 						attackSuccesful = enemyAttackMecanim.Attack();
 						if (attackSuccesful) {

@@ -107,11 +107,11 @@ public class LevelInfo : MonoBehaviour {
 		if(warningText == string.Empty) {
 			return true;
 		}
-        LevelsMapManager canvas = GetComponentInParent<LevelsMapManager>();
-        if (canvas == null) {
-            canvas = GameObject.FindGameObjectWithTag("Scripts").GetComponent<LevelsMapManager>();
+        LevelsMapManager levelsMapManager = GetComponentInParent<LevelsMapManager>();
+        if (levelsMapManager == null) {
+            levelsMapManager = GameObject.FindGameObjectWithTag("Scripts").GetComponent<LevelsMapManager>();
         }
-        canvas.ShowRecommendationsPanel(AutoLocalizingText.GetText(warningText));
+        levelsMapManager.ShowRecommendationsPanel(AutoLocalizingText.GetText(warningText));
 		return false;
 	}
 

@@ -543,8 +543,8 @@ public class ShopInterfaceScript : MonoBehaviour
         benefitBar.transform.rotation = mySlider.transform.rotation;
         // Hiding the background of the copy leaves only the extra fill visible above the real bar.
         benefitBar.transform.Find("Background").GetComponent<Image>().enabled = false;
-        Image fillColor = benefitBar.fillRect.GetComponent<Image>();
-        fillColor.color = new Color(fillColor.color.r,fillColor.color.g,fillColor.color.b,benefitsAlpha);
+        Image fillImage = benefitBar.fillRect.GetComponent<Image>();
+        fillImage.color = new Color(fillImage.color.r,fillImage.color.g,fillImage.color.b,benefitsAlpha);
 
 		if (AmountProgress)
 			AmountProgress.text = GetAmountProgressFromSlider(benefitBar, AmountProgressMultiplier);

@@ -59,8 +59,8 @@ public class SpecialLevelSelection : MonoBehaviour {
 		// started; a value of zero or less means ready.
 		remainingTimeToWaitWhenLoaded = (minutesWaiting * 60) - (float)(GlobalDateTime.GetOnlineDateTime() - Data.GetLastSpecialMissionTime()).TotalSeconds;
 
-		float showWaitingClock = remainingTimeToWaitWhenLoaded - (Time.realtimeSinceStartup - timeWhenSceneWasLoaded);
-		showTime = showWaitingClock > 0;
+		float remainingSeconds = remainingTimeToWaitWhenLoaded - (Time.realtimeSinceStartup - timeWhenSceneWasLoaded);
+		showTime = remainingSeconds > 0;
 		waitingClock.gameObject.SetActive(showTime);
 		if (EasyMoney != null) {
 			EasyMoney.gameObject.SetActive(!showTime);
@@ -75,8 +75,8 @@ public class SpecialLevelSelection : MonoBehaviour {
 
 	void Update () {
 		if (showTime) {
-			float showWaitingClock = remainingTimeToWaitWhenLoaded - (Time.realtimeSinceStartup - timeWhenSceneWasLoaded);
-			showTime = showWaitingClock > 0;
+			float remainingSeconds = remainingTimeToWaitWhenLoaded - (Time.realtimeSinceStartup - timeWhenSceneWasLoaded);
+			showTime = remainingSeconds > 0;
 			if (showTime) {
 				if (WorldsManager.selectedMissionType == WorldsManager.MissionType.Farm) {
 					waitingClock.text = "OK!";
@@ -84,7 +84,7 @@ public class SpecialLevelSelection : MonoBehaviour {
 					waitingClock.gameObject.SetActive(true);
 					// Only minutes and seconds are shown, so any remaining time over an hour would
 					// lose its hours in the display.
-					TimeSpan timeToShow = TimeSpan.FromSeconds(showWaitingClock);
+					TimeSpan timeToShow = TimeSpan.FromSeconds(remainingSeconds);
 					string formattedTime = string.Format("{0:D2}:{1:D2}", timeToShow.Minutes, timeToShow.Seconds);
 					waitingClock.text = formattedTime;
 				}

@@ -213,7 +213,7 @@ public class WeaponInfo : MonoBehaviour
 
         if (!this._modelLoaded)
         {
-            GameObject go = Instantiate(prefabToInstantiate, this.Model.transform);
+            Instantiate(prefabToInstantiate, this.Model.transform);
 
         }
         this._modelLoaded = true;

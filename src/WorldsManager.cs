@@ -679,12 +679,12 @@ public class WorldsManager : MonoBehaviour {
 	/// <summary>
 	/// Child 2 of the top secret button holds the three squares that share its material.
 	/// </summary>
-	void TopSecretSquaresSelected(Animation TopSecretLevel, Material selectedMaterial)
+	void TopSecretSquaresSelected(Animation TopSecretLevel, Material material)
 	{
 		Transform topSecretTransform = TopSecretLevel.transform.GetChild(2);
-		topSecretTransform.GetChild(0).GetComponent<Image>().material = selectedMaterial;
-		topSecretTransform.GetChild(1).GetComponent<Image>().material = selectedMaterial;
-		topSecretTransform.GetChild(2).GetComponent<Image>().material = selectedMaterial;
+		topSecretTransform.GetChild(0).GetComponent<Image>().material = material;
+		topSecretTransform.GetChild(1).GetComponent<Image>().material = material;
+		topSecretTransform.GetChild(2).GetComponent<Image>().material = material;
 	}
 
 	public void CancelSpecialMissionWarning(LevelInfo selectedLevel)

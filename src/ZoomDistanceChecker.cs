@@ -34,8 +34,8 @@ public class ZoomDistanceChecker : MonoBehaviour {
 		gravity = AS_SniperKit.Environment.Gravity;
 		originalGravity = AS_SniperKit.Environment.GravityDeviation;
 		originalWindSpeed = AS_SniperKit.Environment.WindSpeed;
-		myFPSInputController myFPSmotor = (myFPSInputController)FindObjectOfType(typeof(myFPSInputController));
-		normalCamera = myFPSmotor.GetNormalCamera();
+		myFPSInputController fpsInputController = (myFPSInputController)FindObjectOfType(typeof(myFPSInputController));
+		normalCamera = fpsInputController.GetNormalCamera();
 		RedPoint.gameObject.SetActive(!gravity);
 	}
 	
@@ -68,7 +68,7 @@ public class ZoomDistanceChecker : MonoBehaviour {
 		}
 //ACTION
 
-		Vector3 direction = normalCamera.ScreenToWorldPoint( new Vector3(Screen.width/2, Screen.height/2, 0) );
+		Vector3 rayOrigin = normalCamera.ScreenToWorldPoint( new Vector3(Screen.width/2, Screen.height/2, 0) );
 		Vector3 forwardDirection = normalCamera.transform.forward;
 		// The ray is bent by gravity and wind, so the distance and marker follow the expected
 		// impact instead of the crosshair.
@@ -79,7 +79,7 @@ public class ZoomDistanceChecker : MonoBehaviour {
 
 
 		RaycastHit hit; //If a raycast hits a collider, it stores the info in this variable
-		Physics.Raycast(direction, forwardDirection, out hit);
+		Physics.Raycast(rayOrigin, forwardDirection, out hit);
 		// A ray that hits nothing leaves distance at 0. -1 means no target.
 		if(hit.distance <= 0) {
 			RedPoint.gameObject.SetActive(!gravity);

@@ -127,7 +127,7 @@ namespace RALNEVAN.LowPolyCharacterPack
             for (index = 0; index < totalCount; index += maxQuadsPerMesh)
             {
                 // The last mesh takes only the remaining quads.
-                int triCount = Mathf.FloorToInt(Mathf.Clamp(totalCount - index, 0, maxQuadsPerMesh));
+                int triCount = Mathf.Clamp(totalCount - index, 0, maxQuadsPerMesh);
                 meshes[meshIndex] = GetMesh(triCount, index, totalWidth, totalHeight);
                 meshIndex++;
             }
